@@ -5,10 +5,11 @@ using System.Net;
 using System.Security.Cryptography;
 using System.IO;
 using System.Windows.Forms;
-using VEXIQCDCLibWrapper;
 
 namespace elriLix
 {
+    public enum WinVEXUtilityToken { UPGRADE_PASS = 1 }
+
     public class VEXDownloader
     {
         private static bool abort = false;

@@ -1,12 +1,21 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using VEXIQCDCLibWrapper;
 using System.Net;
 using System.IO;
 
 namespace elriLix
 {
+    public enum HelpFileIDs { RenteRoUtil_Help }
+
+    public class HelpFileEntry
+    {
+        public string FileName;
+        public Uri FileURI;
+        public int Version;
+        public HelpFileIDs ID;
+    }
+
     public class VEXHelpFiles
     {
         const string HOST = @"content.firmware-cdn.example";

@@ -1,7 +1,7 @@
-using VEXIQCDCLibWrapper;
-
 namespace elriLix
 {
+    public enum ProductCode { IQ, IQ_V2, Unkown }
+
     public static class VEXProducts
     {
         private const int PRODUCT_ID_IQ = 1;
@@ -25,6 +25,11 @@ namespace elriLix
             }
             return ProductCode.Unkown;
 
+        }
+
+        public static ProductCode GetProdCode(VEXIQCDCLibWrapper.VEX_ProductIDs productID, int hardwareVersion)
+        {
+            return GetProdCode((int)productID, hardwareVersion);
         }
 
         public static ProductCode[] VEXProductList = new ProductCode[] { ProductCode.IQ, ProductCode.IQ_V2 };

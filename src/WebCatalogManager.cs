@@ -9,6 +9,20 @@ using System.Threading.Tasks;
 
 namespace elriLix
 {
+	public delegate void WebCatalogUpdateHandler(object sender, bool hasConnection);
+
+	/// <summary>
+	/// One catalog entry: the package and notes URIs on the server, or LocalPath for a package
+	/// that is only on disk.
+	/// </summary>
+	public struct WebCatalogEntry
+	{
+		public Uri FileURI;
+		public Uri InfoURI;
+		public string InfoText;
+		public string LocalPath;
+	}
+
 	/// <summary>
 	/// Fetches the public and private firmware catalogs and the newest setup file from the download
 	/// server. Results are kept per product.
@@ -63,15 +77,15 @@ namespace elriLix
 						List<WebCatalogEntry> releases = new List<WebCatalogEntry>();
 						List<WebCatalogEntry> betas = new List<WebCatalogEntry>();
 
-						foreach (ProductCode prod in FENROTECProducts.FENROTECProductList)
+						foreach (ProductCode prod in VEXProducts.VEXProductList)
 						{
 							// The old list is removed first because Dictionary.Add throws on a key
 							// that already exists.
 							if (PublicReleases.ContainsKey(prod)) { PublicReleases.Remove(prod); }
 							if (PublicBetas.ContainsKey(prod)) { PublicBetas.Remove(prod); }
 
-							releases = GetEntrys(FENROTECDirectorys.GetReleaseURLForProduct(prod), out loginFailure);
-							betas = GetEntrys(FENROTECDirectorys.GetPublicBetaURLForProduct(prod), out loginFailure);
+							releases = GetEntrys(VEXDirectorys.GetReleaseURLForProduct(prod), out loginFailure);
+							betas = GetEntrys(VEXDirectorys.GetPublicBetaURLForProduct(prod), out loginFailure);
 
 							PublicReleases.Add(prod, releases);
 							PublicBetas.Add(prod, betas);
@@ -118,7 +132,7 @@ namespace elriLix
 				
 				// The stored password is encrypted and is decrypted here with token 1 just before
 				// the request.
-				newBetas = GetEntrys(FENROTECDirectorys.GetPrivateBetaURLForProduct(product), out loginFailure, username, Encryption.Decrypt(password, VEXIQCDCLibWrapper.GetToken(1)));
+				newBetas = GetEntrys(VEXDirectorys.GetPrivateBetaURLForProduct(product), out loginFailure, username, Encryption.Decrypt(password, VEXIQCDCLibWrapper.GetToken(1)));
 				
 				PrivateBetas.Add(product, newBetas);
 			}
@@ -143,7 +157,7 @@ namespace elriLix
 		private string GetLatestSetup()
 		{
 			string infoText = string.Empty;
-			string setupURI = FENROTECDirectorys.GetSetupURL() + CATALOG_FILE_NAME;
+			string setupURI = VEXDirectorys.GetSetupURL() + CATALOG_FILE_NAME;
 
 			VEXIQCDCLibWrapper.LogInfo(string.Format("Getting catalog file from: {0}", setupURI));
 
@@ -183,7 +197,7 @@ namespace elriLix
 									if (DateTime.TryParseExact(entryInfo[1].Remove(8,4), "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out dateTime))
 									{
 										LatestSetupTimestamp = dateTime;
-										LatestSetupURI = new Uri(FENROTECDirectorys.GetSetupURL() + entrys[0]);
+										LatestSetupURI = new Uri(VEXDirectorys.GetSetupURL() + entrys[0]);
 										LatestSetupFileName = entrys[0];
 									}
 								}

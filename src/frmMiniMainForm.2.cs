@@ -39,14 +39,14 @@ namespace elriLix
             tblPrivateBetas.RowStyles.Add(new RowStyle(SizeType.AutoSize)); //atleast one
             if (myCatalog == null)
             {
-                if (Directory.GetFiles(FENROTECDirectorys.GetPrivateFolderForProduct(fenrotecDataRenteRoCatalogPrivateFolder, prod)).Count() == 0)
+                if (Directory.GetFiles(VEXDirectorys.GetPrivateFolderForProduct(vexDataRenteRoCatalogPrivateFolder, prod)).Count() == 0)
                 {
                     return;
                 }
             }
             else if (myCatalog.PrivateBetas == null || myCatalog.PrivateBetas.Count == 0)
             {
-                if (Directory.GetFiles(FENROTECDirectorys.GetPrivateFolderForProduct(fenrotecDataRenteRoCatalogPrivateFolder, prod)).Count() == 0)
+                if (Directory.GetFiles(VEXDirectorys.GetPrivateFolderForProduct(vexDataRenteRoCatalogPrivateFolder, prod)).Count() == 0)
                 {
                     return;
                 }
@@ -100,7 +100,7 @@ namespace elriLix
                     1, tblPrivateBetas.RowCount - 1);
                 LinkLabel downInstallLink = new LinkLabel()
                 {
-                    Text = DoesFileExistLocally(FENROTECDirectorys.GetPrivateFolderForProduct(fenrotecDataRenteRoCatalogPrivateFolder, prod), Path.GetFileName(file)) == true ? Properties.Resources.strInstall : Properties.Resources.strGet,
+                    Text = DoesFileExistLocally(VEXDirectorys.GetPrivateFolderForProduct(vexDataRenteRoCatalogPrivateFolder, prod), Path.GetFileName(file)) == true ? Properties.Resources.strInstall : Properties.Resources.strGet,
                     Anchor = AnchorStyles.None,
                     AutoSize = true,
                     Dock = DockStyle.Top,
@@ -126,8 +126,8 @@ namespace elriLix
 
         private void PrivateInstallLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            GetInstallLinkClicked(sender, e, FENROTECDirectorys.GetPrivateFolderForProduct(fenrotecDataRenteRoCatalogPrivateFolder,
-            FENROTECProducts.GetProdCode((int)devInfo.ProductID, devInfo.HarwareVersion)), elriLix.Properties.Settings.Default.webUserName, elriLix.Properties.Settings.Default.webPassword);
+            GetInstallLinkClicked(sender, e, VEXDirectorys.GetPrivateFolderForProduct(vexDataRenteRoCatalogPrivateFolder,
+            VEXProducts.GetProdCode((int)devInfo.ProductID, devInfo.HarwareVersion)), elriLix.Properties.Settings.Default.webUserName, elriLix.Properties.Settings.Default.webPassword);
 
         }
 
@@ -145,8 +145,8 @@ namespace elriLix
                     string infoUri = fileUri.Remove(fileUri.Length - 6, 6) + ".txt";
                     try
                     {
-                        FENROTECDownloader.quickDownload(fileUri, localFile, username, password);
-                        FENROTECDownloader.quickDownload(infoUri, localInfoFile, username, password);
+                        VEXDownloader.quickDownload(fileUri, localFile, username, password);
+                        VEXDownloader.quickDownload(infoUri, localInfoFile, username, password);
                     }
                     catch (Exception ex)
                     {
@@ -300,8 +300,8 @@ namespace elriLix
         private bool CheckForPublicUpdates(ProductCode prod, bool beta)
         {
 
-            string fenrotecFolder = FENROTECDirectorys.GetPublicFolderForProduct(fenrotecDataRenteRoCatalogPublicFolder, prod);
-            string fenrotecFolderBeta = FENROTECDirectorys.GetPublicFolderForProduct(fenrotecDataRenteRoCatalogPublicBetaFolder, prod);
+            string fenrotecFolder = VEXDirectorys.GetPublicFolderForProduct(vexDataRenteRoCatalogPublicFolder, prod);
+            string fenrotecFolderBeta = VEXDirectorys.GetPublicFolderForProduct(vexDataRenteRoCatalogPublicBetaFolder, prod);
             #region Compare the Catalog and the local firmware directory
             string[] files = Directory.GetFiles(fenrotecFolder, "*.rentero");
             string[] fileNames = files.Select(path => Path.GetFileName(path)).ToArray();
@@ -351,9 +351,9 @@ namespace elriLix
                 {
                     VEXIQCDCLibWrapper.LogInfo(String.Format("Getting File: {0} from web.", file.FileURI.AbsoluteUri));
                     updateProg(100 / progUpdate, true); //half way
-                    FENROTECDownloader.quickDownload(file.FileURI.AbsoluteUri, Path.Combine(fenrotecFolder, Path.GetFileName(file.FileURI.LocalPath)));
+                    VEXDownloader.quickDownload(file.FileURI.AbsoluteUri, Path.Combine(fenrotecFolder, Path.GetFileName(file.FileURI.LocalPath)));
                     updateProg(100 / progUpdate, true); //complete
-                    FENROTECDownloader.quickDownload(file.InfoURI.AbsoluteUri, Path.Combine(fenrotecFolder, Path.GetFileName(file.InfoURI.LocalPath)));
+                    VEXDownloader.quickDownload(file.InfoURI.AbsoluteUri, Path.Combine(fenrotecFolder, Path.GetFileName(file.InfoURI.LocalPath)));
                 }
             }
             else //do beta updates
@@ -362,9 +362,9 @@ namespace elriLix
                 {
                     VEXIQCDCLibWrapper.LogInfo(String.Format("Getting Beta File: {0} from web.", file.FileURI.AbsoluteUri));
                     updateProg(100 / progUpdate, true); //half way
-                    FENROTECDownloader.quickDownload(file.FileURI.AbsoluteUri, Path.Combine(fenrotecFolderBeta, Path.GetFileName(file.FileURI.LocalPath)));
+                    VEXDownloader.quickDownload(file.FileURI.AbsoluteUri, Path.Combine(fenrotecFolderBeta, Path.GetFileName(file.FileURI.LocalPath)));
                     updateProg(100 / progUpdate, true); //complete
-                    FENROTECDownloader.quickDownload(file.InfoURI.AbsoluteUri, Path.Combine(fenrotecFolderBeta, Path.GetFileName(file.InfoURI.LocalPath)));
+                    VEXDownloader.quickDownload(file.InfoURI.AbsoluteUri, Path.Combine(fenrotecFolderBeta, Path.GetFileName(file.InfoURI.LocalPath)));
                 }
             }
             //sleep here so that the user can see that there is an update pending.
@@ -433,7 +433,7 @@ namespace elriLix
             {
                 return false;
             }
-            foreach (var file in Directory.GetFiles(FENROTECDirectorys.GetPrivateFolderForProduct(fenrotecDataRenteRoCatalogPrivateFolder, prod)).Where(x => Path.GetExtension(x) == ".rentero"))
+            foreach (var file in Directory.GetFiles(VEXDirectorys.GetPrivateFolderForProduct(vexDataRenteRoCatalogPrivateFolder, prod)).Where(x => Path.GetExtension(x) == ".rentero"))
             {
                 if (myCatalog.PrivateBetas != null && myCatalog.PrivateBetas.Count() > 0)//need to remove old entries from local directory.
                 {
@@ -634,6 +634,7 @@ namespace elriLix
         }
         private void SetAdvancedMode(bool enable)
         {
+            advancedMode = enable;
         }
 
         #endregion Functions

@@ -424,7 +424,7 @@ namespace elriLix
                         // plug-in instructions are shown. Any other value means a different
                         // product was found on USB. In that case lblInfo1 names the product and
                         // the link points to its update website.
-                        if (foundOtherDevice == VEXIQCDCLibWrapper.DeviceCheckReturn.DEV_NOT_FOUND)
+                        if (foundOtherDevice == VEXIQCDCLibWrapper.DeviceCheckReturn.DEV_CHECK_NO_DEV)
                         {
                             lblInfo1.Text = Properties.Resources.strConnectViaUSB;
                             // The resource holds the two-character sequences \r and \n as literal

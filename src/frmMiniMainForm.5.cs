@@ -94,7 +94,7 @@ namespace elriLix
                 {
                     // A device in boot mode with version below 2 is drawn with the generic
                     // unknown-device image. An empty port never counts as darkened.
-                    bool darkened = s.Mode == VEXIQCDCLibWrapper.DeviceMode.BOOT && s.Version < 2 && s.Type != VEXIQCDCLibWrapper.DeviceID.IQ_NONE;
+                    bool darkened = s.Mode == VEXIQCDCLibWrapper.DeviceMode.BOOT && s.Version < 2 && s.Type != VEXIQCDCLibWrapper.DeviceID.IQ_EMPTY;
                     // The port being downloaded alternates its update flag each status tick, so
                     // its image flashes.
                     portImages[i - 1].Image = GetImageForDev(s.Type, (i == dldPort) ? statusFlashToggle : !upToDate, darkened);
@@ -300,7 +300,7 @@ namespace elriLix
         {
 
             // A boot-mode device gets the generic image whatever its type or update flag.
-            if (bootMode && (devID != VEXIQCDCLibWrapper.DeviceID.IQ_NONE))
+            if (bootMode && (devID != VEXIQCDCLibWrapper.DeviceID.IQ_EMPTY))
             {
                 return Properties.Resources.unknown_device;
             }

@@ -75,9 +75,9 @@ namespace elriLix
 		private void llReleaseNotes_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			// if there is no file, then re-direct to the web page
-			if (llReleaseNotes.Text == Properties.Resources.strZALLARIOUpdateWebsite)
+			if (llReleaseNotes.Text == Properties.Resources.strVEXEDRUpdateWebsite)
 			{
-				Process.Start(Properties.Resources.strZALLARIOUpdateWebsite);
+				Process.Start(Properties.Resources.strVEXEDRUpdateWebsite);
 			}
 			else
 			{
@@ -268,7 +268,7 @@ namespace elriLix
 		private void llHelp_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
 		{
 			// find the help file
-			string helpFile = GetIxriTiaHelpFilePath();
+			string helpFile = GetVEXUtilHelpFilePath();
 			if (!String.IsNullOrEmpty(helpFile))
 			{
 				try

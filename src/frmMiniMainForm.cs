@@ -8,7 +8,7 @@ using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using static VEXIQCDCLibWrapper;
+using static elriLix.VEXIQCDCLibWrapper;
 using elriLix.Properties;
 
 namespace elriLix
@@ -18,7 +18,7 @@ namespace elriLix
         private void updateDeviceOnPort(int port, DeviceID devID)
         {
 
-            if (devID == DeviceID.DevIDNotFound)
+            if (devID == DeviceID.IQ_EMPTY)
             {
                 return;
             }
@@ -30,11 +30,11 @@ namespace elriLix
             updating = true;
             if (this.advancedMode)
             {
-                state = (devInfo.HarwareVersion == 2 ? UIState.DLD_Advanced_EDR : UIState.DLD_Advanced_IQ);
+                state = (devInfo.HarwareVersion == 2 ? UIState.V2AdvUpdating : UIState.V1AdvUpdating);
             }
             else
             {
-                state = (devInfo.HarwareVersion == 2 ? UIState.DLD_Cortex : UIState.DLD_IQ);
+                state = (devInfo.HarwareVersion == 2 ? UIState.V2Updating : UIState.V1Updating);
             }
             UpdateUI();
             this.deviceTimer.Stop();
@@ -63,7 +63,7 @@ namespace elriLix
           
             downloadTaskCancelToken = null;
 
-            if (dldRetVal == VEXErrorValues.NoError)
+            if (dldRetVal == VEXErrorValues.DownloadComplete)
             {
                 this.state = UIState.ConnectDevice;
             }
@@ -90,7 +90,7 @@ namespace elriLix
                     this.fillPrivateBetaGrid(VEXProducts.GetProdCode((int)this.devInfo.ProductID, this.devInfo.HarwareVersion));
                     if (this.advancedMode)
                     {
-                        this.state = (this.devInfo.HarwareVersion == 2 ? UIState.DLD_Advanced_Private_EDR : UIState.DLD_Advanced_Private_IQ);
+                        this.state = (this.devInfo.HarwareVersion == 2 ? UIState.V2AdvShowBetaReleases : UIState.V1AdvShowBetaReleases);
                         this.UpdateUI();
                     }
                 }
@@ -108,7 +108,7 @@ namespace elriLix
         {
             if (this.advancedMode)
             {
-                state = (devInfo.HarwareVersion == 2 ? UIState.DLD_Advanced_Beta_EDR : UIState.DLD_Advanced_Beta_IQ);
+                state = (devInfo.HarwareVersion == 2 ? UIState.V2AdvShowFileChose : UIState.V1AdvShowFileChose);
                 UpdateUI();
             }
         }
@@ -125,11 +125,11 @@ namespace elriLix
             {
                 if (advancedMode == true)
                 {
-                    state = (devInfo.HarwareVersion == 2 ? UIState.DLD_Advanced_BL_EDR : UIState.DLD_Advanced_BL_IQ);
+                    state = (devInfo.HarwareVersion == 2 ? UIState.V2AdvNeedsUpdate : UIState.V1AdvNeedsUpdate);
                 }
                 else
                 {
-                    state = (devInfo.HarwareVersion == 2 ? UIState.DLD_BL_EDR : UIState.DLD_BL_IQ);
+                    state = (devInfo.HarwareVersion == 2 ? UIState.V2NeedsUpdate : UIState.V1NeedsUpdate);
                 }
             }
             else
@@ -138,22 +138,22 @@ namespace elriLix
                 {
                     if(advancedMode == true)
                     {
-                        state = (devInfo.HarwareVersion == 2 ? UIState.DLD_Advanced_BL_EDR : UIState.DLD_Advanced_BL_IQ);
+                        state = (devInfo.HarwareVersion == 2 ? UIState.V2AdvNeedsUpdate : UIState.V1AdvNeedsUpdate);
                     }
                     else
                     {
-                        state = (devInfo.HarwareVersion == 2 ? UIState.DLD_BL_EDR : UIState.DLD_BL_IQ);
+                        state = (devInfo.HarwareVersion == 2 ? UIState.V2NeedsUpdate : UIState.V1NeedsUpdate);
                     }
                 }
                 else
                 {
                     if (advancedMode == true)
                     {
-                        state = (devInfo.HarwareVersion == 2 ? UIState.DeviceConnectedAdvanced_EDR : UIState.DeviceConnectedAdvanced_IQ);
+                        state = (devInfo.HarwareVersion == 2 ? UIState.V2AdvUpToDate : UIState.V1AdvUpToDate);
                     }
                     else
                     {
-                        state = (devInfo.HarwareVersion == 2 ? UIState.DeviceConnectedNormal_EDR : UIState.DeviceConnectedNormal_IQ);
+                        state = (devInfo.HarwareVersion == 2 ? UIState.V2UpToDate : UIState.V1UpToDate);
                     }
                 }
             }
@@ -375,7 +375,7 @@ namespace elriLix
         private void MyCatalog_OnCatalogUpdate(object sender, bool hasConnection)
         {
             VEXIQCDCLibWrapper.LogInfo(string.Format("Got Catalog Return. Connection: {0}", hasConnection));
-            if (( state == UIState.NEW_INT || state == UIState.NoWeb) && hasConnection)
+            if (( state == UIState.WebSearch || state == UIState.NoWeb) && hasConnection)
             {
                 foreach (ProductCode product in VEXProducts.VEXProductList)
                 {
@@ -411,7 +411,7 @@ namespace elriLix
                 VEXIQCDCLibWrapper.LogInfo(string.Format("Changing State to: {0}", state));
                 UpdateUI();
             }
-            else if (state == UIState.NEW_INT || state == UIState.NoWeb)
+            else if (state == UIState.WebSearch || state == UIState.NoWeb)
             {
                 state = UIState.NoWeb;
                 UpdateUI();
@@ -570,11 +570,11 @@ namespace elriLix
             int hwVersion = devInfo.HarwareVersion;
             if (this.advancedMode)
             {
-                state = (hwVersion == 2 ? UIState.DLD_Advanced_EDR : UIState.DLD_Advanced_IQ);
+                state = (hwVersion == 2 ? UIState.V2AdvUpdating : UIState.V1AdvUpdating);
             }
             else
             {
-                state = (hwVersion == 2 ? UIState.DLD_Cortex : UIState.DLD_IQ);
+                state = (hwVersion == 2 ? UIState.V2Updating : UIState.V1Updating);
             }
             UpdateUI();
 
@@ -633,11 +633,11 @@ namespace elriLix
                     retVal = false;
                     if (this.advancedMode)
                     {
-                        state = (hwVersion == 2 ? UIState.DLD_Advanced_EDR_PowerOn : UIState.DLD_Advanced_IQ_PowerOn);
+                        state = (hwVersion == 2 ? UIState.V2AdvLostPower : UIState.V1AdvLostPower);
                     }
                     else
                     {
-                        state = (hwVersion == 2 ? UIState.DLD_Cortex_PowerOn : UIState.DLD_IQ_PowerOn);
+                        state = (hwVersion == 2 ? UIState.V2LostPower : UIState.V1LostPower);
                     }
                     UpdateUI();
                     
@@ -671,27 +671,27 @@ namespace elriLix
 
                         if (startState != DownloadState.DLD_STATE_DLD_GUI_FW || startState != DownloadState.DLD_STATE_DLD_MENU_FW)
                         {
-                            startState = (installGUI ? DownloadState.DLD_STATE_CONNECTING_TO_GUI : DownloadState.DLD_STATE_CONNECTING_TO_MENU);
+                            startState = (installGUI ? DownloadState.DLD_STATE_DLD_GUI_FW : DownloadState.DLD_STATE_DLD_MENU_FW);
                         }
                     }
                     else
                     {
-                        startState = hwVersion == 2 ? DownloadState.DLD_STATE_CONNECTING_CM : DownloadState.DLD_STATE_CONNECTING;
+                        startState = hwVersion == 2 ? DownloadState.DLD_STATE_CONNECTING : DownloadState.DLD_STATE_CONNECTING;
                     }
                     if (this.advancedMode)
                     {
-                        state = (hwVersion == 2 ? UIState.DLD_Advanced_EDR : UIState.DLD_Advanced_IQ);
+                        state = (hwVersion == 2 ? UIState.V2AdvUpdating : UIState.V1AdvUpdating);
                     }
                     else
                     {
-                        state = (hwVersion == 2 ? UIState.DLD_Cortex : UIState.DLD_IQ);
+                        state = (hwVersion == 2 ? UIState.V2Updating : UIState.V1Updating);
                     }
                     UpdateUI();
 
 
                 }
             }
-            if (dldRetVal == VEXErrorValues.NoError)
+            if (dldRetVal == VEXErrorValues.DownloadComplete)
             {
                 VEXIQCDCLibWrapper.ResetSensors();
                 System.Threading.Thread.Sleep(250);
@@ -706,7 +706,7 @@ namespace elriLix
             UpadateStatus();
             updateOverride = false;
 
-            if (dldRetVal != VEXErrorValues.NoError)
+            if (dldRetVal != VEXErrorValues.DownloadComplete)
             {
                 state = UIState.DownloadError;
                 UpdateUI();

@@ -1,0 +1,2 @@
+#!/bin/sh
+echo "Sample setup of the download server stand-in"

@@ -1,0 +1,242 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace elriLix.Tests
+{
+    /// <summary>
+    /// The brain's device file (VEXIQCDCLIB_DEVICE, set by the Makefile), the program's data
+    /// folder and settings, and packages made for a test.
+    /// </summary>
+    static class Harness
+    {
+        public const string V2Brain = "check=2\nproduct=1\nhardware=2\nversion=2.1.3.0\nflags=1\nname=Robot\nradio=8,3,0\nport1=2,1,6,0,0\n";
+        public const string V1Brain = "check=2\nproduct=1\nhardware=1\nversion=2.1.3.0\nflags=0\nname=Robot\nradio=8,3,0\nport1=2,1,6,0,0\n";
+
+        public static string DeviceFile { get { return Environment.GetEnvironmentVariable("VEXIQCDCLIB_DEVICE"); } }
+        public static string DataFolder { get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RenteRo Utility"); } }
+        public static string PublicFolder { get { return Path.Combine(DataFolder, "Public", "IQ"); } }
+        public static string BetaFolder { get { return Path.Combine(DataFolder, "PublicBeta", "IQ"); } }
+
+        public static string Repo
+        {
+            get
+            {
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                while (!Directory.Exists(Path.Combine(dir, "stubs"))) { dir = Path.GetDirectoryName(dir); }
+                return dir;
+            }
+        }
+
+        /// <summary>Writes the brain; lines of <paramref name="extra"/> are appended.</summary>
+        public static void Brain(string text, string extra = "")
+        {
+            File.WriteAllText(DeviceFile, text + extra);
+        }
+
+        public static string BrainValue(string key)
+        {
+            return File.ReadAllLines(DeviceFile).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).FirstOrDefault();
+        }
+
+        /// <summary>Empties the data folder and puts the saved settings back to their defaults.</summary>
+        public static void Reset()
+        {
+            if (Directory.Exists(DataFolder)) { Directory.Delete(DataFolder, true); }
+            Properties.Settings.Default.Reset();
+            Properties.Settings.Default.Reload();
+        }
+
+        /// <summary>
+        /// Makes a package named like IQ_2_1_3_0 in <paramref name="folder"/>: a zip of one folder of
+        /// that name holding firmware files named as RENTEROFileManager.parseFiles reads them.
+        /// </summary>
+        public static string Package(string folder, string name, string brainRev = "2_1_3", string motorRev = "1_6_0", bool withV2Brain = true)
+        {
+            string src = Path.Combine(Path.GetTempPath(), "pkg-" + Guid.NewGuid(), name);
+            Directory.CreateDirectory(src);
+            if (withV2Brain) { File.WriteAllText(Path.Combine(src, "IQ2Brain-4900-0-GUI-REV" + brainRev + ".bin"), "gui"); }
+            File.WriteAllText(Path.Combine(src, "IQ2Brain-4900-0-MENU-REV" + brainRev + ".bin"), "menu");
+            File.WriteAllText(Path.Combine(src, "IQBrain-2540-0-REV" + brainRev + ".bin"), "v1");
+            File.WriteAllText(Path.Combine(src, "Motor-2560-0-REV" + motorRev + ".bin"), "motor");
+            Directory.CreateDirectory(folder);
+            string zip = Path.Combine(folder, name + ".rentero");
+            if (File.Exists(zip)) { File.Delete(zip); }
+            ZipFile.CreateFromDirectory(Path.GetDirectoryName(src), zip);
+            File.WriteAllText(Path.Combine(folder, name + ".txt"), "Notes of " + name);
+            return zip;
+        }
+    }
+
+    /// <summary>The download server stand-in (stubs/cdn/cdn.py) on a free loopback port.</summary>
+    sealed class Cdn : IDisposable
+    {
+        static bool trusted;
+        readonly Process process;
+        public readonly int Port;
+        public readonly string Root;
+
+        public string Proxy { get { return "http://127.0.0.1:" + Port; } }
+
+        public Cdn(string root = null, string user = "tester", string password = "secret")
+        {
+            Root = root ?? Path.Combine(Harness.Repo, "stubs", "cdn", "sample");
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            Port = ((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            string certs = Path.Combine(Harness.Repo, "tests", "run", "certs");
+            process = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --root \"{1}\" --port {2} --user {3} --password {4} --certs \"{5}\"",
+                Path.Combine(Harness.Repo, "stubs", "cdn", "cdn.py"), Root, Port, user, password, certs))
+            { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.StartsWith("serving", process.StandardOutput.ReadLine());
+            if (!trusted)
+            {
+                Process.Start(new ProcessStartInfo("cert-sync", "--quiet --user \"" + Path.Combine(certs, "ca.crt") + "\"") { UseShellExecute = false }).WaitForExit();
+                trusted = true;
+            }
+        }
+
+        /// <summary>Makes the program reach the stand-in through its saved proxy setting.</summary>
+        public Cdn UseAsProxy()
+        {
+            Properties.Settings.Default.AutoProxy = false;
+            Properties.Settings.Default.ProxyURI = Proxy;
+            Properties.Settings.Default.Save();
+            return this;
+        }
+
+        public void Dispose()
+        {
+            process.Kill();
+            process.WaitForExit();
+        }
+    }
+
+    /// <summary>
+    /// The main window on its own UI thread, as Program starts it. Handlers are called on that
+    /// thread without waiting, so a modal dialog they open can be answered from the test.
+    /// </summary>
+    sealed class MainWindow : IDisposable
+    {
+        const BindingFlags All = BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.Instance;
+        public frmMiniMainForm Form;
+        readonly Thread ui;
+
+        public MainWindow(bool token = false)
+        {
+            ManualResetEvent shown = new ManualResetEvent(false);
+            ui = new Thread(() =>
+            {
+                Form = new frmMiniMainForm();
+                Form.Token = token;
+                Form.Shown += (s, e) => shown.Set();
+                Application.Run(Form);
+            });
+            ui.SetApartmentState(ApartmentState.STA);
+            ui.IsBackground = true;
+            ui.Start();
+            Assert.True(shown.WaitOne(60000), "main window did not open");
+        }
+
+        public T OnUI<T>(Func<T> f)
+        {
+            return (T)Form.Invoke(new Func<object>(() => f()));
+        }
+
+        public object Field(string name)
+        {
+            return OnUI(() => typeof(frmMiniMainForm).GetField(name, All).GetValue(Form));
+        }
+
+        public void SetField(string name, object value)
+        {
+            OnUI<object>(() => { typeof(frmMiniMainForm).GetField(name, All).SetValue(Form, value); return null; });
+        }
+
+        public string State { get { return Field("state").ToString(); } }
+
+        public string Text(string control)
+        {
+            return OnUI(() => ((Control)typeof(frmMiniMainForm).GetField(control, All).GetValue(Form)).Text);
+        }
+
+        public bool Visible(string control)
+        {
+            return OnUI(() => ((Control)typeof(frmMiniMainForm).GetField(control, All).GetValue(Form)).Visible);
+        }
+
+        /// <summary>Calls a handler or method of the window on its thread and returns at once.</summary>
+        public void Call(string method, params object[] args)
+        {
+            MethodInfo m = typeof(frmMiniMainForm).GetMethod(method, All);
+            Form.BeginInvoke(new MethodInvoker(() => m.Invoke(Form, args)));
+        }
+
+        /// <summary>Clicks a control's handler as its Click event does.</summary>
+        public void Click(string handler)
+        {
+            Call(handler, Form, EventArgs.Empty);
+        }
+
+        public void WaitFor(Func<bool> condition, string what, int seconds = 60)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (!condition())
+            {
+                Assert.True(DateTime.Now < end, "timed out waiting for " + what + "; state " + State);
+                Thread.Sleep(100);
+            }
+        }
+
+        public void WaitState(string state, int seconds = 60)
+        {
+            WaitFor(() => State == state, state, seconds);
+        }
+
+        /// <summary>Waits for an open dialog whose type name is <paramref name="type"/>.</summary>
+        public Form Dialog(string type)
+        {
+            Form found = null;
+            WaitFor(() => (found = OnUI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == type))) != null, type);
+            return found;
+        }
+
+        /// <summary>Answers a dialog by clicking its button with that text.</summary>
+        public void Answer(Form dialog, string button)
+        {
+            OnUI<object>(() =>
+            {
+                Button b = Controls(dialog).OfType<Button>().First(c => c.Text.Replace("&", "") == button);
+                dialog.BeginInvoke(new MethodInvoker(b.PerformClick));
+                return null;
+            });
+        }
+
+        public static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                yield return c;
+                foreach (Control child in Controls(c)) { yield return child; }
+            }
+        }
+
+        public void Dispose()
+        {
+            try { OnUI<object>(() => { typeof(frmMiniMainForm).GetField("downloadTaskCancelToken", All).SetValue(Form, null); Form.Close(); return null; }); }
+            catch (Exception) { }
+            ui.Join(10000);
+        }
+    }
+}
