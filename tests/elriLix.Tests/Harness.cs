@@ -69,6 +69,7 @@ namespace elriLix.Tests
             File.WriteAllText(Path.Combine(src, "IQ2Brain-4900-0-MENU-REV" + brainRev + ".bin"), "menu");
             File.WriteAllText(Path.Combine(src, "IQBrain-2540-0-REV" + brainRev + ".bin"), "v1");
             File.WriteAllText(Path.Combine(src, "Motor-2560-0-REV" + motorRev + ".bin"), "motor");
+            File.WriteAllText(Path.Combine(src, "Radio-3530-0-REV1_3_0.bin"), "radio");
             Directory.CreateDirectory(folder);
             string zip = Path.Combine(folder, name + ".rentero");
             if (File.Exists(zip)) { File.Delete(zip); }
@@ -230,6 +231,29 @@ namespace elriLix.Tests
                 yield return c;
                 foreach (Control child in Controls(c)) { yield return child; }
             }
+        }
+
+        /// <summary>Waits for the no-Internet screen and continues offline to the connect screen.</summary>
+        public MainWindow Offline()
+        {
+            WaitState("NoWeb");
+            Click("cmdMainButton_Click");
+            return this;
+        }
+
+        public string Log()
+        {
+            using (var r = new StreamReader(new FileStream((string)Field("logFileName"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+            {
+                return r.ReadToEnd();
+            }
+        }
+
+        /// <summary>The text of a read-only frmInfo that is open, which is then closed.</summary>
+        public string InfoText()
+        {
+            Form info = Dialog("frmInfo");
+            return OnUI(() => { string t = Controls(info).OfType<TextBox>().First().Text; info.Close(); return t; });
         }
 
         public void Dispose()
