@@ -39,6 +39,7 @@ namespace elriLix
         Exception myException;
         string setupFile, currentDownloadFile;
         ContextMenu menuAdv;
+        VEXIQCDCLibWrapper.DeviceObject portMenuDevice;
         Task deviceTask;
         readonly object taskLock = new object();
         float scaleFactor = 1;
@@ -106,9 +107,18 @@ namespace elriLix
             VEXIQCDCLibWrapper.ResetSensors();
         }
 
+        /// <summary>
+        /// Keeps the device of the port image the menu opened on; the menu's source is gone by the
+        /// time an item is clicked.
+        /// </summary>
+        private void cmsPortmMenus_Opening(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            portMenuDevice = cmsPortmMenus.SourceControl.Tag as VEXIQCDCLibWrapper.DeviceObject;
+        }
+
         private void miUpdateDevice_Click(object sender, EventArgs e)
         {
-            VEXIQCDCLibWrapper.DeviceObject dev = cmsPortmMenus.SourceControl.Tag as VEXIQCDCLibWrapper.DeviceObject;
+            VEXIQCDCLibWrapper.DeviceObject dev = portMenuDevice;
             if (dev != null)
             {
                 updateDeviceOnPort(dev.Port, dev.Type);
@@ -117,7 +127,7 @@ namespace elriLix
 
         private void miBootload_Click(object sender, EventArgs e)
         {
-            VEXIQCDCLibWrapper.DeviceObject dev = cmsPortmMenus.SourceControl.Tag as VEXIQCDCLibWrapper.DeviceObject;
+            VEXIQCDCLibWrapper.DeviceObject dev = portMenuDevice;
             if (dev != null && MessageBox.Show(this, string.Format(Resources.strAreYouSureBootPrompt, GetIQDeviceTypeName(dev.Type)), Resources.strWarning, MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 forceDeviceToBootload(dev.Port);

@@ -526,6 +526,7 @@ namespace elriLix
             // cmsPortmMenus
             // 
             this.cmsPortmMenus.Name = "cmsPortmMenus";
+            this.cmsPortmMenus.Opening += new System.ComponentModel.CancelEventHandler(this.cmsPortmMenus_Opening);
             this.cmsPortmMenus.Items.AddRange(new System.Windows.Forms.ToolStripItem[] { this.miUpdateDevice, this.miBootload });
             this.miUpdateDevice.Name = "miUpdateDevice";
             this.miUpdateDevice.Text = global::elriLix.Properties.Resources.strUpdateDevice;

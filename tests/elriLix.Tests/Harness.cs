@@ -70,6 +70,7 @@ namespace elriLix.Tests
             File.WriteAllText(Path.Combine(src, "IQBrain-2540-0-REV" + brainRev + ".bin"), "v1");
             File.WriteAllText(Path.Combine(src, "Motor-2560-0-REV" + motorRev + ".bin"), "motor");
             File.WriteAllText(Path.Combine(src, "Radio-3530-0-REV1_3_0.bin"), "radio");
+            File.WriteAllText(Path.Combine(src, "Joystick-2530-0-REV1_4_0.bin"), "controller");
             Directory.CreateDirectory(folder);
             string zip = Path.Combine(folder, name + ".rentero");
             if (File.Exists(zip)) { File.Delete(zip); }
@@ -208,9 +209,32 @@ namespace elriLix.Tests
         /// <summary>Waits for an open dialog whose type name is <paramref name="type"/>.</summary>
         public Form Dialog(string type)
         {
+            return Dialog(f => f.GetType().Name == type, type);
+        }
+
+        public Form Dialog(Func<Form, bool> match, string what)
+        {
             Form found = null;
-            WaitFor(() => (found = OnUI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == type))) != null, type);
+            WaitFor(() => (found = OnUI(() => Application.OpenForms.Cast<Form>().FirstOrDefault(match))) != null, what);
             return found;
+        }
+
+        /// <summary>Answers an open file dialog with that path.</summary>
+        public void ChooseFile(string path)
+        {
+            Form dialog = Dialog(f => f != Form && Controls(f).OfType<ComboBox>().Any(), "file dialog");
+            OnUI<object>(() =>
+            {
+                Controls(dialog).OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                return null;
+            });
+            Answer(dialog, OnUI(() => Controls(dialog).OfType<Button>().Select(b => b.Text.Replace("&", "")).First(t => t == "Save" || t == "Open")));
+        }
+
+        /// <summary>The text a message box shows.</summary>
+        public string MessageText(Form box)
+        {
+            return OnUI(() => (string)box.GetType().GetField("msgbox_text", All).GetValue(box));
         }
 
         /// <summary>Answers a dialog by clicking its button with that text.</summary>
@@ -241,6 +265,37 @@ namespace elriLix.Tests
             return this;
         }
 
+        public T Control<T>(string name) where T : Control
+        {
+            return OnUI(() => (T)Form.Controls.Find(name, true)[0]);
+        }
+
+        /// <summary>Clicks the item with that text in a context menu of the window.</summary>
+        public void MenuClick(Func<Menu> menu, string item)
+        {
+            OnUI<object>(() =>
+            {
+                MenuItem m = menu().MenuItems.Cast<MenuItem>().First(i => i.Text == item);
+                Form.BeginInvoke(new MethodInvoker(m.PerformClick));
+                return null;
+            });
+        }
+
+        /// <summary>Switches between basic and advanced view through the screen label's menu.</summary>
+        public void SwitchView(string label = "lblScreen")
+        {
+            WaitFor(() => OnUI(() => Form.Controls.Find(label, true)[0].ContextMenu != null), "screen menu");
+            OnUI<object>(() => { Form.Controls.Find(label, true)[0].ContextMenu.MenuItems[0].PerformClick(); return null; });
+        }
+
+        /// <summary>Right-clicks the brain in advanced view and clicks that item of its menu.</summary>
+        public void BrainMenu(string item)
+        {
+            Call("pbAdvBrain_MouseClick", Form, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0));
+            WaitFor(() => Field("menuAdv") != null, "brain menu");
+            MenuClick(() => (Menu)Field("menuAdv"), item);
+        }
+
         public string Log()
         {
             using (var r = new StreamReader(new FileStream((string)Field("logFileName"), FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
@@ -258,6 +313,8 @@ namespace elriLix.Tests
 
         public void Dispose()
         {
+            try { OnUI<object>(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != Form).ToList()) { f.Close(); } return null; }); }
+            catch (Exception) { }
             try { OnUI<object>(() => { typeof(frmMiniMainForm).GetField("downloadTaskCancelToken", All).SetValue(Form, null); Form.Close(); return null; }); }
             catch (Exception) { }
             ui.Join(10000);
