@@ -142,7 +142,7 @@ namespace elriLix
                     link.Text = Properties.Resources.strGetting;
                     string localFile = Path.Combine(fenrotecFolder, Path.GetFileName(fileUri));
                     string localInfoFile = Path.Combine(fenrotecFolder, Path.GetFileNameWithoutExtension(fileUri)) + ".txt";
-                    string infoUri = fileUri.Remove(fileUri.Length - 6, 6) + ".txt";
+                    string infoUri = fileUri.Remove(fileUri.Length - 8, 8) + ".txt";
                     try
                     {
                         VEXDownloader.quickDownload(fileUri, localFile, username, password);

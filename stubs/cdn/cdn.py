@@ -8,7 +8,7 @@ Plain http requests are served too. A request's path is a file under --root (a d
 is collapsed); a folder named *.rentero is served as the zip of its contents. Paths under
 /rentero/private/ need Basic auth equal to --user and --password.
 """
-import argparse, base64, io, os, socketserver, ssl, subprocess, sys, zipfile
+import argparse, base64, io, os, shutil, socketserver, ssl, subprocess, zipfile
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
 from urllib.parse import urlsplit, unquote
 
@@ -72,16 +72,19 @@ class Handler(BaseHTTPRequestHandler):
         if not os.path.isfile(local):
             return self.reply(404, b"Not found")
         with open(local, "rb") as f:
-            self.reply(200, f.read())
+            self.reply(200, f, length=os.path.getsize(local))
 
-    def reply(self, code, body, headers=None):
+    def reply(self, code, body, headers=None, length=None):
         self.send_response(code)
         for k, v in (headers or {}).items():
             self.send_header(k, v)
         self.send_header("Content-Type", "application/octet-stream")
-        self.send_header("Content-Length", str(len(body)))
+        self.send_header("Content-Length", str(len(body) if length is None else length))
         self.end_headers()
-        self.wfile.write(body)
+        if length is None:
+            self.wfile.write(body)
+        else:
+            shutil.copyfileobj(body, self.wfile)
 
 
 def main():

@@ -90,13 +90,27 @@ namespace elriLix.Tests
 
         public string Proxy { get { return "http://127.0.0.1:" + Port; } }
 
-        public Cdn(string root = null, string user = "tester", string password = "secret")
+        public static int FreePort()
         {
-            Root = root ?? Path.Combine(Harness.Repo, "stubs", "cdn", "sample");
             TcpListener l = new TcpListener(IPAddress.Loopback, 0);
             l.Start();
-            Port = ((IPEndPoint)l.LocalEndpoint).Port;
+            int port = ((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
+            return port;
+        }
+
+        /// <summary>A copy of the sample content that a test may change.</summary>
+        public static string SampleCopy()
+        {
+            string root = Path.Combine(Path.GetTempPath(), "cdn-" + Guid.NewGuid());
+            Process.Start(new ProcessStartInfo("cp", "-r \"" + Path.Combine(Harness.Repo, "stubs", "cdn", "sample") + "\" \"" + root + "\"") { UseShellExecute = false }).WaitForExit();
+            return root;
+        }
+
+        public Cdn(string root = null, int port = 0, string user = "tester", string password = "secret")
+        {
+            Root = root ?? Path.Combine(Harness.Repo, "stubs", "cdn", "sample");
+            Port = port == 0 ? FreePort() : port;
             string certs = Path.Combine(Harness.Repo, "tests", "run", "certs");
             process = Process.Start(new ProcessStartInfo("python3", string.Format("\"{0}\" --root \"{1}\" --port {2} --user {3} --password {4} --certs \"{5}\"",
                 Path.Combine(Harness.Repo, "stubs", "cdn", "cdn.py"), Root, Port, user, password, certs))
