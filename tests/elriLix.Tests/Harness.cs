@@ -329,7 +329,20 @@ namespace elriLix.Tests
         {
             try { OnUI<object>(() => { foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f != Form).ToList()) { f.Close(); } return null; }); }
             catch (Exception) { }
-            try { OnUI<object>(() => { typeof(frmMiniMainForm).GetField("downloadTaskCancelToken", All).SetValue(Form, null); Form.Close(); return null; }); }
+            try
+            {
+                OnUI<object>(() =>
+                {
+                    // Mono keeps the timers of a closed window ticking on the next window's thread.
+                    foreach (FieldInfo timer in typeof(frmMiniMainForm).GetFields(All).Where(f => f.FieldType == typeof(System.Windows.Forms.Timer)))
+                    {
+                        ((System.Windows.Forms.Timer)timer.GetValue(Form))?.Stop();
+                    }
+                    typeof(frmMiniMainForm).GetField("downloadTaskCancelToken", All).SetValue(Form, null);
+                    Form.Close();
+                    return null;
+                });
+            }
             catch (Exception) { }
             ui.Join(10000);
         }

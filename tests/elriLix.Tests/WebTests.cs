@@ -48,6 +48,58 @@ namespace elriLix.Tests
         }
 
         [Fact]
+        public void UtilityUpdateDownloadSavesTheSetupOrIsCancelled()
+        {
+            Harness.Reset();
+            Harness.Brain("check=0\n");
+            string root = Cdn.SampleCopy();
+            string setup = "RenteRoUtilitySetup_209901010000_2.sh";
+            string served = Path.Combine(root, "rentero", "public", "VEXUtility", setup);
+            File.WriteAllText(Path.Combine(root, "rentero", "public", "VEXUtility", "catalog.txt"), setup + "\r\n");
+            using (FileStream big = File.Create(served)) { big.SetLength(400L << 20); }
+            string saved = Path.Combine(Harness.DataFolder, "Installs", setup);
+            using (Cdn cdn = new Cdn(root).UseAsProxy())
+            using (MainWindow w = new MainWindow())
+            {
+                w.WaitState("UtilNeedsUpdate");
+                w.Click("cmdMainButton_Click");
+                w.WaitState("UtilUpdateDownloading");
+                Assert.Equal(R.strDownloadingNewUtil, w.Text("lblInfo1"));
+                w.WaitFor(() => File.Exists(saved) && new FileInfo(saved).Length > 0, "download started");
+                w.Click("cmdMainButton_Click");
+                w.WaitState("ConnectDevice");
+                w.WaitFor(() => w.Field("downloadTaskCancelToken") == null, "download stopped");
+                Assert.True(new FileInfo(saved).Length < new FileInfo(served).Length);
+                Assert.True(w.OnUI(() => w.Form.Visible));
+            }
+            File.WriteAllText(served, "#!/bin/sh\necho setup\n");
+            using (Cdn cdn = new Cdn(root).UseAsProxy())
+            using (MainWindow w = new MainWindow())
+            {
+                w.WaitState("UtilNeedsUpdate");
+                w.Click("cmdMainButton_Click");
+                w.WaitFor(() => File.Exists(saved) && File.ReadAllText(saved) == "#!/bin/sh\necho setup\n", "setup saved in Installs");
+            }
+        }
+
+        [Fact]
+        public void HelpAndWebLinks()
+        {
+            Harness.Reset();
+            Harness.Brain("check=0\n");
+            using (MainWindow w = new MainWindow().Offline())
+            {
+                w.WaitState("ConnectDevice");
+                w.Call("llHelp_LinkClicked", w.Form, null);
+                Form box = w.Dialog("MessageBoxForm");
+                Assert.Equal(R.strHelpFileNotAvail, w.MessageText(box));
+                w.Answer(box, "OK");
+                Assert.Equal("http://www.homepage.example/", w.OnUI(() => w.Control<LinkLabel>("lblMainSite").Links.Cast<LinkLabel.Link>().Last().LinkData));
+                Assert.Equal("http://www.community-iq.example/", w.OnUI(() => w.Control<LinkLabel>("lblIQForumlink").Links.Cast<LinkLabel.Link>().Last().LinkData));
+            }
+        }
+
+        [Fact]
         public void NoServerThenRetryFindsIt()
         {
             Harness.Reset();
