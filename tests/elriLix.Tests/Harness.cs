@@ -331,13 +331,16 @@ namespace elriLix.Tests
             catch (Exception) { }
             try
             {
+                // Mono keeps the timers of a closed window ticking on the next window's thread,
+                // and a tick still running restarts its timer: close once they stay stopped.
+                System.Collections.Generic.List<FieldInfo> timers = typeof(frmMiniMainForm).GetFields(All).Where(f => f.FieldType == typeof(System.Windows.Forms.Timer)).ToList();
+                for (int quiet = 0; quiet < 2; Thread.Sleep(300))
+                {
+                    bool ticking = OnUI(() => timers.Select(t => (System.Windows.Forms.Timer)t.GetValue(Form)).Where(t => t != null && t.Enabled).Select(t => { t.Stop(); return t; }).ToList().Count > 0);
+                    quiet = ticking ? 0 : quiet + 1;
+                }
                 OnUI<object>(() =>
                 {
-                    // Mono keeps the timers of a closed window ticking on the next window's thread.
-                    foreach (FieldInfo timer in typeof(frmMiniMainForm).GetFields(All).Where(f => f.FieldType == typeof(System.Windows.Forms.Timer)))
-                    {
-                        ((System.Windows.Forms.Timer)timer.GetValue(Form))?.Stop();
-                    }
                     typeof(frmMiniMainForm).GetField("downloadTaskCancelToken", All).SetValue(Form, null);
                     Form.Close();
                     return null;
