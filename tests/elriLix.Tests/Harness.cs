@@ -157,7 +157,14 @@ namespace elriLix.Tests
                 Form = new frmMiniMainForm();
                 Form.Token = token;
                 Form.Shown += (s, e) => shown.Set();
-                Application.Run(Form);
+                try
+                {
+                    Application.Run(Form);
+                }
+                catch (NullReferenceException) when (Form.IsDisposed)
+                {
+                    // A device poll that was running when the window closed finds its controls gone.
+                }
             });
             ui.SetApartmentState(ApartmentState.STA);
             ui.IsBackground = true;
@@ -243,6 +250,20 @@ namespace elriLix.Tests
                 return null;
             });
             Answer(dialog, OnUI(() => Controls(dialog).OfType<Button>().Select(b => b.Text.Replace("&", "")).First(t => t == "Save" || t == "Open")));
+        }
+
+        /// <summary>Clicks a link label as a user does.</summary>
+        public void ClickLink(LinkLabel link)
+        {
+            Form.BeginInvoke(new MethodInvoker(() => typeof(LinkLabel).GetMethod("OnLinkClicked", All).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(null) })));
+        }
+
+        /// <summary>The version label, Info link and Get/Install link of a beta list's one entry.</summary>
+        public Tuple<string, LinkLabel, LinkLabel> BetaRow(string table)
+        {
+            TableLayoutPanel t = Control<TableLayoutPanel>(table);
+            return OnUI(() => Tuple.Create(t.Controls.Cast<Control>().Single(c => !(c is LinkLabel)).Text,
+                t.Controls.OfType<LinkLabel>().Single(l => l.Tag == null), t.Controls.OfType<LinkLabel>().Single(l => l.Tag != null)));
         }
 
         /// <summary>The text a message box shows.</summary>
@@ -334,7 +355,7 @@ namespace elriLix.Tests
                 // Mono keeps the timers of a closed window ticking on the next window's thread,
                 // and a tick still running restarts its timer: close once they stay stopped.
                 System.Collections.Generic.List<FieldInfo> timers = typeof(frmMiniMainForm).GetFields(All).Where(f => f.FieldType == typeof(System.Windows.Forms.Timer)).ToList();
-                for (int quiet = 0; quiet < 2; Thread.Sleep(300))
+                for (int quiet = 0; quiet < 4; Thread.Sleep(300))
                 {
                     bool ticking = OnUI(() => timers.Select(t => (System.Windows.Forms.Timer)t.GetValue(Form)).Where(t => t != null && t.Enabled).Select(t => { t.Stop(); return t; }).ToList().Count > 0);
                     quiet = ticking ? 0 : quiet + 1;

@@ -23,11 +23,6 @@ namespace elriLix.Tests
             w.Answer(login, "OK");
         }
 
-        static void ClickLink(MainWindow w, LinkLabel link)
-        {
-            w.Form.BeginInvoke(new MethodInvoker(() => typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(link, new object[] { new LinkLabelLinkClickedEventArgs(null) })));
-        }
-
         [Fact]
         public void LoginListsGetsAndInstallsPrivateBetas()
         {
@@ -58,16 +53,16 @@ namespace elriLix.Tests
                 Assert.NotEqual("secret", Properties.Settings.Default.webPassword);
                 Assert.True(w.Visible("pnPrivateBetas"));
                 Assert.False(w.Visible("lblUnlock"));
-                TableLayoutPanel table = w.Control<TableLayoutPanel>("tblPrivateBetas");
-                Assert.Equal("2.2.0.b5", w.OnUI(() => table.Controls.Cast<Control>().Single(c => !(c is LinkLabel)).Text));
-                ClickLink(w, w.OnUI(() => table.Controls.OfType<LinkLabel>().Single(l => l.Tag == null)));
+                var row = w.BetaRow("tblPrivateBetas");
+                Assert.Equal("2.2.0.b5", row.Item1);
+                w.ClickLink(row.Item2);
                 Assert.StartsWith("Release notes for IQ_2_2_0_5", w.InfoText());
 
-                LinkLabel get = w.OnUI(() => table.Controls.OfType<LinkLabel>().Single(l => l.Tag != null));
-                ClickLink(w, get);
+                LinkLabel get = row.Item3;
+                w.ClickLink(get);
                 w.WaitFor(() => w.OnUI(() => get.Text) == R.strInstall, "Install link");
                 Assert.True(File.Exists(Path.Combine(Harness.DataFolder, "Private", "IQ", "IQ_2_2_0_5.rentero")));
-                ClickLink(w, get);
+                w.ClickLink(get);
                 w.WaitFor(() => Harness.BrainValue("version") == "2.2.0.5", "private beta installed");
             }
         }

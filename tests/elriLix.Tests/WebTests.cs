@@ -202,20 +202,18 @@ namespace elriLix.Tests
                 w.WaitState("V1AdvUpToDate");
                 w.BrainMenu(R.strChooseFile);
                 w.WaitState("V1AdvShowFileChose");
-                TableLayoutPanel table = w.Control<TableLayoutPanel>("tblPublicBetas");
-                Assert.Equal("2.1.4.b1", w.OnUI(() => table.Controls.Cast<Control>().Single(c => !(c is LinkLabel)).Text));
-                LinkLabel info = w.OnUI(() => table.Controls.OfType<LinkLabel>().Single(l => l.Tag == null));
-                LinkLabel get = w.OnUI(() => table.Controls.OfType<LinkLabel>().Single(l => l.Tag != null));
+                var row = w.BetaRow("tblPublicBetas");
+                Assert.Equal("2.1.4.b1", row.Item1);
+                LinkLabel get = row.Item3;
                 Assert.Equal(R.strGet, w.OnUI(() => get.Text));
-                w.Form.BeginInvoke(new MethodInvoker(() => typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(info, new object[] { new LinkLabelLinkClickedEventArgs(null) })));
+                w.ClickLink(row.Item2);
                 Assert.StartsWith("Release notes for IQ_2_1_4_1", w.InfoText());
 
-                Action click = () => w.Form.BeginInvoke(new MethodInvoker(() => typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(get, new object[] { new LinkLabelLinkClickedEventArgs(null) })));
-                click();
+                w.ClickLink(get);
                 w.WaitFor(() => w.OnUI(() => get.Text) == R.strInstall, "Install link");
                 Assert.True(File.Exists(Path.Combine(Harness.BetaFolder, "IQ_2_1_4_1.rentero")));
                 Assert.True(File.Exists(Path.Combine(Harness.BetaFolder, "IQ_2_1_4_1.txt")));
-                click();
+                w.ClickLink(get);
                 w.WaitFor(() => Harness.BrainValue("version") == "2.1.4.1", "beta installed");
             }
         }
