@@ -13,7 +13,6 @@ namespace elriLix
 {
     public partial class frmMiniMainForm : Form
     {
-
         const string HOST = "content.example";
 
         /// <summary>
