@@ -1,9 +1,11 @@
-# build: the program, the brain's stand-in (libVEXIQCDCLib.so) and the tests.
+# build: the program, the brain's stand-in (libVEXIQCDCLib.so), the download server's setup
+#        stand-in (the sample catalog's .exe) and the tests.
 # test:  build, then run the tests under Xvfb.
 # run:   start the download server stand-in with its sample content and the program with the
 #        sample brain (run/brain.txt); under Xvfb when there is no DISPLAY.
 LIBDIR := $(CURDIR)/stubs/VEXIQCDCLib
 LIB := $(LIBDIR)/libVEXIQCDCLib.so
+SETUP := $(CURDIR)/stubs/cdn/sample/rentero/public/VEXUtility/RenteRoUtilitySetup_202001010000_1.exe
 OUT := $(CURDIR)/src/bin/Debug/net48
 RUN := $(CURDIR)/run
 PORT ?= 8765
@@ -14,7 +16,10 @@ X := $(if $(DISPLAY),,xvfb-run -a -s "-screen 0 1024x768x24")
 $(LIB): $(LIBDIR)/VEXIQCDCLib.c
 	gcc -shared -fPIC -O2 -o $@ $< -lpthread
 
-build: $(LIB)
+$(SETUP): $(CURDIR)/stubs/cdn/setup.cs
+	mcs -out:$@ $<
+
+build: $(LIB) $(SETUP)
 	dotnet build src/elriLix.csproj
 	dotnet build tests/elriLix.Tests/elriLix.Tests.csproj
 

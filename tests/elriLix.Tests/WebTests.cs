@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using R = elriLix.Properties.Resources;
@@ -48,12 +49,12 @@ namespace elriLix.Tests
         }
 
         [Fact]
-        public void UtilityUpdateDownloadSavesTheSetupOrIsCancelled()
+        public void UtilityUpdateDownloadStartsTheSetupAndExitsOrIsCancelled()
         {
             Harness.Reset();
             Harness.Brain("check=0\n");
             string root = Cdn.SampleCopy();
-            string setup = "RenteRoUtilitySetup_209901010000_2.sh";
+            string setup = "RenteRoUtilitySetup_209901010000_2.exe";
             string served = Path.Combine(root, "rentero", "public", "VEXUtility", setup);
             File.WriteAllText(Path.Combine(root, "rentero", "public", "VEXUtility", "catalog.txt"), setup + "\r\n");
             using (FileStream big = File.Create(served)) { big.SetLength(400L << 20); }
@@ -72,13 +73,15 @@ namespace elriLix.Tests
                 Assert.True(new FileInfo(saved).Length < new FileInfo(served).Length);
                 Assert.True(w.OnUI(() => w.Form.Visible));
             }
-            File.WriteAllText(served, "#!/bin/sh\necho setup\n");
+            File.Copy(Path.Combine(root, "rentero", "public", "VEXUtility", "RenteRoUtilitySetup_202001010000_1.exe"), served, true);
             using (Cdn cdn = new Cdn(root).UseAsProxy())
             using (MainWindow w = new MainWindow())
             {
                 w.WaitState("UtilNeedsUpdate");
                 w.Click("cmdMainButton_Click");
-                w.WaitFor(() => File.Exists(saved) && File.ReadAllText(saved) == "#!/bin/sh\necho setup\n", "setup saved in Installs");
+                w.WaitFor(() => w.Form.IsDisposed, "program exited");
+                Assert.Equal(File.ReadAllBytes(served), File.ReadAllBytes(saved));
+                w.WaitFor(() => File.Exists(Path.ChangeExtension(saved, ".log")), "setup ran");
             }
         }
 
@@ -152,6 +155,61 @@ namespace elriLix.Tests
                 Assert.Equal(cdn.Proxy, Properties.Settings.Default.ProxyURI);
                 Assert.False(Properties.Settings.Default.AutoProxy);
             }
+        }
+
+        [Fact]
+        public void ProxySavedInTheDialogSurvivesARestart()
+        {
+            Harness.Brain("check=0\n");
+            string proxy = "http://127.0.0.1:" + Cdn.FreePort();
+            Start(SaveProxyInTheDialog, proxy);
+            Assert.Equal(proxy + " False", Start(ReadSavedProxy, null));
+        }
+
+        /// <summary>
+        /// Runs the program in a domain of its own, as `mono elriLix.exe` starts it (its config file,
+        /// its settings file), calls <paramref name="job"/> there once its window is open, then closes it.
+        /// </summary>
+        static object Start(CrossAppDomainDelegate job, object data)
+        {
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+            AppDomain program = AppDomain.CreateDomain("elriLix.exe", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "elriLix.exe.config") });
+            program.SetData("data", data);
+            Thread main = new Thread(() => program.ExecuteAssembly(Path.Combine(bin, "elriLix.exe"))) { IsBackground = true };
+            main.Start();
+            program.DoCallBack(job);
+            Assert.True(main.Join(30000), "program did not exit");
+            return program.GetData("data");
+        }
+
+        static Form MainForm()
+        {
+            for (int i = 0; i < 600 && Application.OpenForms.Count == 0; i++) { Thread.Sleep(100); }
+            return Application.OpenForms[0];
+        }
+
+        static void SaveProxyInTheDialog()
+        {
+            Form main = MainForm();
+            main.Invoke(new MethodInvoker(() =>
+            {
+                frmProxySettings dialog = new frmProxySettings();
+                dialog.Show();
+                ((CheckBox)dialog.Controls.Find("chkAutoProxy", true)[0]).Checked = false;
+                dialog.Controls.Find("txtProxyURI", true)[0].Text = (string)AppDomain.CurrentDomain.GetData("data");
+                ((Button)dialog.Controls.Find("cmdSave", true)[0]).PerformClick();
+                main.Close();
+            }));
+        }
+
+        static void ReadSavedProxy()
+        {
+            Form main = MainForm();
+            main.Invoke(new MethodInvoker(() =>
+            {
+                AppDomain.CurrentDomain.SetData("data", Properties.Settings.Default.ProxyURI + " " + Properties.Settings.Default.AutoProxy);
+                main.Close();
+            }));
         }
 
         [Fact]

@@ -1,2 +1,0 @@
-#!/bin/sh
-echo "Sample setup of the download server stand-in"
