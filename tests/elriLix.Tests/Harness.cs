@@ -49,10 +49,19 @@ namespace elriLix.Tests
             return File.ReadAllLines(DeviceFile).Where(l => l.StartsWith(key + "=")).Select(l => l.Substring(key.Length + 1)).FirstOrDefault();
         }
 
-        /// <summary>Empties the data folder and puts the saved settings back to their defaults.</summary>
+        /// <summary>
+        /// Empties the data folder and puts the saved settings back to their defaults. Settings are
+        /// saved against the program's own elriLix.exe.config, as under `mono elriLix.exe`: with no
+        /// entry assembly Mono's settings provider would take System.dll's config in its place.
+        /// </summary>
         public static void Reset()
         {
             if (Directory.Exists(DataFolder)) { Directory.Delete(DataFolder, true); }
+            const BindingFlags Private = BindingFlags.NonPublic | BindingFlags.Instance;
+            object provider = typeof(System.Configuration.LocalFileSettingsProvider).GetField("impl", Private).GetValue(Properties.Settings.Default.Providers["LocalFileSettingsProvider"]);
+            provider.GetType().GetMethod("CreateExeMap", Private).Invoke(provider, null);
+            ((System.Configuration.ExeConfigurationFileMap)provider.GetType().GetField("exeMapCurrent", Private).GetValue(provider))
+                .ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "elriLix.exe.config");
             Properties.Settings.Default.Reset();
             Properties.Settings.Default.Reload();
         }

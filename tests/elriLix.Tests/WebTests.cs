@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using Xunit;
 using R = elriLix.Properties.Resources;
@@ -152,64 +151,11 @@ namespace elriLix.Tests
                 w.OnUI(() => MainWindow.Controls(dialog).OfType<TextBox>().Single().Text = cdn.Proxy);
                 w.Answer(dialog, R.strfrmProxySaveButton);
                 w.WaitState("ConnectDevice");
+                // Read back from the saved file, as the next start reads it.
+                Properties.Settings.Default.Reload();
                 Assert.Equal(cdn.Proxy, Properties.Settings.Default.ProxyURI);
                 Assert.False(Properties.Settings.Default.AutoProxy);
             }
-        }
-
-        [Fact]
-        public void ProxySavedInTheDialogSurvivesARestart()
-        {
-            Harness.Brain("check=0\n");
-            string proxy = "http://127.0.0.1:" + Cdn.FreePort();
-            Start(SaveProxyInTheDialog, proxy);
-            Assert.Equal(proxy + " False", Start(ReadSavedProxy, null));
-        }
-
-        /// <summary>
-        /// Runs the program in a domain of its own, as `mono elriLix.exe` starts it (its config file,
-        /// its settings file), calls <paramref name="job"/> there once its window is open, then closes it.
-        /// </summary>
-        static object Start(CrossAppDomainDelegate job, object data)
-        {
-            string bin = AppDomain.CurrentDomain.BaseDirectory;
-            AppDomain program = AppDomain.CreateDomain("elriLix.exe", null, new AppDomainSetup { ApplicationBase = bin, ConfigurationFile = Path.Combine(bin, "elriLix.exe.config") });
-            program.SetData("data", data);
-            Thread main = new Thread(() => program.ExecuteAssembly(Path.Combine(bin, "elriLix.exe"))) { IsBackground = true };
-            main.Start();
-            program.DoCallBack(job);
-            Assert.True(main.Join(30000), "program did not exit");
-            return program.GetData("data");
-        }
-
-        static Form MainForm()
-        {
-            for (int i = 0; i < 600 && Application.OpenForms.Count == 0; i++) { Thread.Sleep(100); }
-            return Application.OpenForms[0];
-        }
-
-        static void SaveProxyInTheDialog()
-        {
-            Form main = MainForm();
-            main.Invoke(new MethodInvoker(() =>
-            {
-                frmProxySettings dialog = new frmProxySettings();
-                dialog.Show();
-                ((CheckBox)dialog.Controls.Find("chkAutoProxy", true)[0]).Checked = false;
-                dialog.Controls.Find("txtProxyURI", true)[0].Text = (string)AppDomain.CurrentDomain.GetData("data");
-                ((Button)dialog.Controls.Find("cmdSave", true)[0]).PerformClick();
-                main.Close();
-            }));
-        }
-
-        static void ReadSavedProxy()
-        {
-            Form main = MainForm();
-            main.Invoke(new MethodInvoker(() =>
-            {
-                AppDomain.CurrentDomain.SetData("data", Properties.Settings.Default.ProxyURI + " " + Properties.Settings.Default.AutoProxy);
-                main.Close();
-            }));
         }
 
         [Fact]
