@@ -28,11 +28,14 @@ namespace elriLix.Tests
         public static string PublicFolder { get { return Path.Combine(DataFolder, "Public", "IQ"); } }
         public static string BetaFolder { get { return Path.Combine(DataFolder, "PublicBeta", "IQ"); } }
 
+        /// <summary>The tests' build folder, which holds the program beside them.</summary>
+        public static string Bin { get { return Path.GetDirectoryName(typeof(Harness).Assembly.Location); } }
+
         public static string Repo
         {
             get
             {
-                string dir = AppDomain.CurrentDomain.BaseDirectory;
+                string dir = Bin;
                 while (!Directory.Exists(Path.Combine(dir, "stubs"))) { dir = Path.GetDirectoryName(dir); }
                 return dir;
             }
@@ -51,8 +54,8 @@ namespace elriLix.Tests
 
         /// <summary>
         /// Empties the data folder and puts the saved settings back to their defaults. Settings are
-        /// saved against the program's own elriLix.exe.config, as under `mono elriLix.exe`: with no
-        /// entry assembly Mono's settings provider would take System.dll's config in its place.
+        /// saved against the program's own elriLix.exe.config, as under `mono elriLix.exe`: in the test
+        /// host Mono's settings provider would take the host's config in its place.
         /// </summary>
         public static void Reset()
         {
@@ -61,7 +64,7 @@ namespace elriLix.Tests
             object provider = typeof(System.Configuration.LocalFileSettingsProvider).GetField("impl", Private).GetValue(Properties.Settings.Default.Providers["LocalFileSettingsProvider"]);
             provider.GetType().GetMethod("CreateExeMap", Private).Invoke(provider, null);
             ((System.Configuration.ExeConfigurationFileMap)provider.GetType().GetField("exeMapCurrent", Private).GetValue(provider))
-                .ExeConfigFilename = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "elriLix.exe.config");
+                .ExeConfigFilename = Path.Combine(Bin, "elriLix.exe.config");
             Properties.Settings.Default.Reset();
             Properties.Settings.Default.Reload();
         }
