@@ -6,7 +6,7 @@ namespace elriLix
 {
     public static class Encryption
     {
-        public static readonly string DefaultKey = "123456789";
+        public static readonly string DefaultKey = "123456789012345678901234";
 
         public static string Encrypt(string input, string key)
         {

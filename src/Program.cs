@@ -19,8 +19,14 @@ namespace elriLix
             // Close an older instance that is still running
             if (Process.GetProcessesByName(processName).Count() > 1)
             {
-                // Kills one other process with that name; the current process is left running.
-                Process.GetProcessesByName(processName).Where(x => x.Id != Process.GetCurrentProcess().Id).FirstOrDefault().Kill();
+                // Kills one other process with that name; the current process is left running. It
+                // may have exited since the count above.
+                try
+                {
+                    Process.GetProcessesByName(processName).Where(x => x.Id != Process.GetCurrentProcess().Id).FirstOrDefault()?.Kill();
+                }
+                catch (InvalidOperationException) { }
+                catch (System.ComponentModel.Win32Exception) { }
             }
 
             Application.SetCompatibleTextRenderingDefault(false);

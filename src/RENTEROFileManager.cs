@@ -482,7 +482,7 @@ namespace elriLix
                 }
                 else if (info.DeviceID != 0 && info.DeviceID != RAM_PROG_ID)
                 {
-                    tempString = parsedFile[4];
+                    tempString = parsedFile.Length > 4 ? parsedFile[4] : string.Empty;
                 }
 
                 if (!tempString.ToUpper().StartsWith("REV"))

@@ -78,7 +78,8 @@ namespace elriLix
                                 fs.Write(buffer, 0, count);
                                 count = stream.Read(buffer, 0, buffer.Length);
                                 readCount += count;
-                                PercentDone = (int)(((double)readCount / response.ContentLength) * 100);
+                                if (response.ContentLength > 0)
+                                    PercentDone = (int)(((double)readCount / response.ContentLength) * 100);
 
                                 if (abort) { return false; }
                             }

@@ -23,7 +23,7 @@ namespace elriLix
 
         public static HelpFileEntry[] GetOnlineHelpFileList()
         {
-            string root = VEXDirectorys.PUBLIC_URI + @"/Help/";
+            string root = VEXDirectorys.PUBLIC_URI + @"Help/";
             string uri = root + CATALOG_FILE_NAME;
 
             List<HelpFileEntry> retVal = new List<HelpFileEntry>();
@@ -90,7 +90,7 @@ namespace elriLix
         public static HelpFileEntry[] ParseFolder(string folder)
         {
             List<HelpFileEntry> retVal = new List<HelpFileEntry>();
-            string root = VEXDirectorys.PUBLIC_URI + @"/Help/";
+            string root = VEXDirectorys.PUBLIC_URI + @"Help/";
             if (!Directory.Exists(folder))
             {
                 return null;

@@ -563,8 +563,7 @@ namespace elriLix {
         /// Before sending a name to the device, replaces g with '$' and j with '\''. Every
         /// character in the set %&amp;[]\^{}|;'$ is turned into a space, so a literal '$' or '\''
         /// typed by the user reads back as a space, not as itself. The switch is case-sensitive, so
-        /// only lowercase g and j are remapped. The return value is always true, because the native
-        /// status is dropped.
+        /// only lowercase g and j are remapped. True means the native call returned a status of 0.
         /// </summary>
         public static bool SetTheRobotname(string robotName) {
             StringBuilder sb = new StringBuilder();
@@ -597,8 +596,7 @@ namespace elriLix {
             // The native call receives the UTF-8 byte count, not the character count. For example,
             // "Bot€" has 4 characters but encodes to 6 bytes.
             int byteLen = Encoding.UTF8.GetByteCount(sb.ToString());
-            SetRobotName(Encoding.UTF8.GetBytes(sb.ToString()), byteLen);
-            return true;
+            return SetRobotName(Encoding.UTF8.GetBytes(sb.ToString()), byteLen) == 0;
         }
 
         /// <summary>

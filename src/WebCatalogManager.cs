@@ -61,9 +61,9 @@ namespace elriLix
 		{
 			bool loginFailure = false;
 
-			// A new fetch starts only when no task is running, so a second call during a fetch
-			// does nothing. The method returns true in both cases.
-			if (deviceTask == null || deviceTask.Status != TaskStatus.Running)
+			// A new fetch starts only when no task is queued or running, so a second call during a
+			// fetch does nothing. The method returns true in both cases.
+			if (deviceTask == null || deviceTask.IsCompleted)
 			{
 				HaveConnection = false;
 

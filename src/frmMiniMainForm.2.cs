@@ -29,6 +29,8 @@ namespace elriLix
             }
             lblPrivateBetas.Text = Properties.Resources.strPrivateBeta;
             
+            // Clear only removes the rows; each was made with its own font.
+            foreach (Control c in tblPrivateBetas.Controls.Cast<Control>().ToArray()) { c.Font.Dispose(); c.Dispose(); }
             tblPrivateBetas.Controls.Clear();
             tblPrivateBetas.RowStyles.Clear();
             tblPrivateBetas.ColumnStyles.Clear();
@@ -51,7 +53,7 @@ namespace elriLix
                     return;
                 }
             }
-            if (!myCatalog.PrivateBetas.ContainsKey(prod))
+            if (myCatalog == null || myCatalog.PrivateBetas == null || !myCatalog.PrivateBetas.ContainsKey(prod))
             {
                 return;
             }
@@ -321,7 +323,7 @@ namespace elriLix
             {
                 return false;
             }
-            else if (beta && onlineFilesBeta.Count() == 0 && onlineFiles.Count() == 0)
+            else if (beta && onlineFilesBeta.Count() == 0)
             {
                 return false;
             }
@@ -459,8 +461,9 @@ namespace elriLix
                 }
                 else
                 {
-                    if (Path.GetExtension(file) == ".rentero")
+                    if (Path.GetExtension(file) == ".rentero" && myCatalog.PrivateBetas != null)
                     {
+                        if (!myCatalog.PrivateBetas.ContainsKey(prod)) { myCatalog.PrivateBetas.Add(prod, new List<WebCatalogEntry>()); }
                         myCatalog.PrivateBetas[prod].Add(new WebCatalogEntry()
                         {
                             LocalPath = file,

@@ -67,8 +67,8 @@ namespace elriLix
                         lblInfo2.Text = string.Empty;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
                         // Centres the label in pnInfo. For example, a panel 610 wide and a label
-                        // 400 wide give 305 - 200 = 105 before scaling.
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        // 400 wide give 305 - 200 = 105, as both widths are already in pixels.
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
                         
@@ -126,7 +126,7 @@ namespace elriLix
 
                         // Centres the button horizontally at y 292: half the panel width minus
                         // half the button width.
-                        cmdMainButton.Location = new Point(getpointScaled((pnMainPanel.Width / 2) - cmdMainButton.Width / 2), getpointScaled(292));
+                        cmdMainButton.Location = new Point((pnMainPanel.Width / 2) - cmdMainButton.Width / 2, getpointScaled(292));
                         cmdMainButton.Text = Properties.Resources.strContinueOffline;
 
                         cmdMainButton.Visible = true;
@@ -139,7 +139,7 @@ namespace elriLix
                         if (currentMajor != 0)
                             lblInfo2.Text = Properties.Resources.strInternetReq2;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -181,7 +181,7 @@ namespace elriLix
                         // download.
                         pbMainImage.Image = new Bitmap(Properties.Resources.computer_connect_internet);
 
-                        cmdMainButton.Location = new Point(getpointScaled((pnMainPanel.Width / 2) - cmdMainButton.Width / 2), getpointScaled(292));
+                        cmdMainButton.Location = new Point((pnMainPanel.Width / 2) - cmdMainButton.Width / 2, getpointScaled(292));
                         cmdMainButton.Text = Properties.Resources.strCancel;
                         cmdMainButton.Visible = true;
 
@@ -190,11 +190,11 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strDownloadingHelpDocuments;
                         lblInfo2.Text = string.Empty;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         // The download progress bar is shown and centred under the text the same
                         // way the label is.
                         progBar.Visible = true;
-                        progBar.Location = new Point(getpointScaled((pnInfo.Width / 2) - (progBar.Width / 2)), getpointScaled(progBar.Location.Y));
+                        progBar.Location = new Point((pnInfo.Width / 2) - (progBar.Width / 2), progBar.Location.Y);
                         progBrainUpdate.Visible = false;
                         
                         cmdTextUI.Visible = false;
@@ -247,8 +247,8 @@ namespace elriLix
                         cmdMainButton.Visible = true;
 
                         // Continue mirrors Download: its x is the panel width minus 40 minus the
-                        // button width. For example, 610 - 40 - 120 = 450 before scaling.
-                        cmdContinue.Location = new Point(getpointScaled(pnMainPanel.Size.Width - 40 - cmdContinue.Size.Width), getpointScaled(292));
+                        // button width, with only the 40 scaled. For example, 610 - 40 - 120 = 450.
+                        cmdContinue.Location = new Point(pnMainPanel.Size.Width - getpointScaled(40) - cmdContinue.Size.Width, getpointScaled(292));
                         cmdContinue.Text = Properties.Resources.strContiue;
                         cmdContinue.Visible = true;
 
@@ -257,7 +257,7 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strUpdateAvailUtil;
                         lblInfo2.Text = string.Empty;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -299,7 +299,7 @@ namespace elriLix
                         // with its own text.
                         pbMainImage.Image = new Bitmap(Properties.Resources.computer_connect_internet);
 
-                        cmdMainButton.Location = new Point(getpointScaled((pnMainPanel.Width / 2) - cmdMainButton.Width / 2), getpointScaled(292));
+                        cmdMainButton.Location = new Point((pnMainPanel.Width / 2) - cmdMainButton.Width / 2, getpointScaled(292));
                         cmdMainButton.Text = Properties.Resources.strCancel;
                         cmdMainButton.Visible = true;
 
@@ -308,9 +308,9 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strDownloadingNewUtil;
                         lblInfo2.Text = string.Empty;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = true;
-                        progBar.Location = new Point(getpointScaled((pnInfo.Width / 2) - (progBar.Width / 2)), getpointScaled(progBar.Location.Y));
+                        progBar.Location = new Point((pnInfo.Width / 2) - (progBar.Width / 2), progBar.Location.Y);
                         progBrainUpdate.Visible = false;
 
                         cmdTextUI.Visible = false;
@@ -357,7 +357,7 @@ namespace elriLix
                         cmdMainButton.Text = Properties.Resources.strDownload;
                         cmdMainButton.Visible = true;
 
-                        cmdContinue.Location = new Point(getpointScaled(pnMainPanel.Size.Width - 40 - cmdContinue.Size.Width), getpointScaled(292));
+                        cmdContinue.Location = new Point(pnMainPanel.Size.Width - getpointScaled(40) - cmdContinue.Size.Width, getpointScaled(292));
                         cmdContinue.Text = Properties.Resources.strContiue;
                         cmdContinue.Visible = true;
 
@@ -368,7 +368,7 @@ namespace elriLix
                         // state.
                         lblInfo2.Text = Properties.Resources.strUtilUpdateDldError2;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -454,7 +454,7 @@ namespace elriLix
                         }
 
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -532,7 +532,7 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strErrMultConnect1;
                         lblInfo2.Text = Properties.Resources.strErrMultConnect2;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -597,7 +597,7 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strErrCannotConnect1;
                         lblInfo2.Text = Properties.Resources.strErrCannotConnect2;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -658,7 +658,7 @@ namespace elriLix
                         // The info button is centred at the bottom of pnInfo with a 10-unit
                         // margin. For example, a panel 203 high with a 30-high button gives y =
                         // 163.
-                        cmdInfoButton.Location = new Point(getpointScaled((pnInfo.Size.Width / 2) - (cmdInfoButton.Width / 2)), getpointScaled(pnInfo.Size.Height - cmdInfoButton.Height - 10));
+                        cmdInfoButton.Location = new Point((pnInfo.Size.Width / 2) - (cmdInfoButton.Width / 2), pnInfo.Size.Height - cmdInfoButton.Height - getpointScaled(10));
                         // The single Continue button sits inside the info panel rather than the
                         // main panel.
                         cmdInfoButton.Text = Properties.Resources.strContiue;
@@ -666,7 +666,7 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strInstallFailed1;
                         lblInfo2.Text = Properties.Resources.strInstallFailed2;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -710,9 +710,9 @@ namespace elriLix
                         lblInfo1.Text = string.Format(Properties.Resources.strDownloadingNewRenteRo, GetProductString(devInfo));
                         lblInfo2.Text = string.Empty;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = true;
-                        progBar.Location = new Point(getpointScaled((pnInfo.Width / 2) - (progBar.Width / 2)), getpointScaled(progBar.Location.Y));
+                        progBar.Location = new Point((pnInfo.Width / 2) - (progBar.Width / 2), progBar.Location.Y);
                         llReleaseNotes.Visible = false;
                         
 
@@ -746,7 +746,7 @@ namespace elriLix
                         lblScreen.Size = new Size(lblScreen.Width, getpointScaled(64));
                         // The button sits lower on the brain layout (y 229) than on the tall
                         // layout (y 292).
-                        cmdMainButton.Location = new Point(getpointScaled((pnMainPanel.Width / 2) - cmdMainButton.Width / 2), getpointScaled(229));
+                        cmdMainButton.Location = new Point((pnMainPanel.Width / 2) - cmdMainButton.Width / 2, getpointScaled(229));
                         cmdMainButton.Visible = true;
                         cmdMainButton.Text = Properties.Resources.strUpdate;
 
@@ -758,7 +758,7 @@ namespace elriLix
                         // uses the V1 text.
                         lblInfo2.Text = state == UIState.V2NeedsUpdate ? Properties.Resources.strDeviceUpdateAvail2_V2 : Properties.Resources.strDeviceUpdateAvail2;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -779,7 +779,7 @@ namespace elriLix
                         llReleaseNotes.Text = Properties.Resources.strReleaseNotes;
                         llReleaseNotes.Visible = true;
                         // The release notes link is centred in pnInfo the same way as the labels.
-                        llReleaseNotes.Location = new Point(getpointScaled((pnInfo.Width / 2) - (llReleaseNotes.Width / 2)), getpointScaled(llReleaseNotes.Location.Y));
+                        llReleaseNotes.Location = new Point((pnInfo.Width / 2) - (llReleaseNotes.Width / 2), llReleaseNotes.Location.Y);
                         
                         // Robot name controls are shown only when the device's major version is
                         // above 1, and hidden otherwise.
@@ -805,7 +805,7 @@ namespace elriLix
                         lblScreen.Text = Properties.Resources.strUpdateingRenteRo;
                         lblScreen.Size = new Size(lblScreen.Width, getpointScaled(50));
                         pbMainImage.Image = GetIQBrainImageForState();
-                        cmdMainButton.Location = new Point(getpointScaled((pnMainPanel.Width / 2) - cmdMainButton.Width / 2), getpointScaled(229));
+                        cmdMainButton.Location = new Point((pnMainPanel.Width / 2) - cmdMainButton.Width / 2, getpointScaled(229));
                         cmdMainButton.Visible = false;
 
                         pnInfo.Size = new Size(pnInfo.Size.Width, getpointScaled(225 - 22));
@@ -814,7 +814,7 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strUpdatingDevices;
                         lblInfo2.Text = string.Empty;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         // The brain update bar is shown and reset to 0 on every entry, so a
                         // repeated update starts empty.
@@ -856,7 +856,7 @@ namespace elriLix
                         // not reappear in a later state that only shows it again.
                         lblScreen.Text = string.Empty;
                         pbMainImage.Image = GetIQBrainImageForState();
-                        cmdMainButton.Location = new Point(getpointScaled((pnMainPanel.Width / 2) - cmdMainButton.Width / 2), getpointScaled(229));
+                        cmdMainButton.Location = new Point((pnMainPanel.Width / 2) - cmdMainButton.Width / 2, getpointScaled(229));
                         cmdMainButton.Visible = false;
                         cmdMainButton.Text = Properties.Resources.strUpdate;
 
@@ -867,7 +867,7 @@ namespace elriLix
                         lblInfo1.Text = string.Format(Properties.Resources.strPressCheck,"✔"); 
                         lblInfo2.Text = string.Empty;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -909,7 +909,7 @@ namespace elriLix
                         lblScreen.Text = string.Format(Properties.Resources.strVexVersion, getDeviceVersionString());
                         lblScreen.Size = new Size(lblScreen.Width, getpointScaled(64));
                         pbMainImage.Image = GetIQBrainImageForState();
-                        cmdMainButton.Location = new Point(getpointScaled((pnMainPanel.Width / 2) - cmdMainButton.Width / 2), getpointScaled(229));
+                        cmdMainButton.Location = new Point((pnMainPanel.Width / 2) - cmdMainButton.Width / 2, getpointScaled(229));
                         cmdMainButton.Visible = true;
 
                         pnInfo.Size = new Size(pnInfo.Size.Width, getpointScaled(225 - 22));
@@ -920,7 +920,7 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strUpToDate;
                         lblInfo2.Text = string.Empty;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -966,7 +966,7 @@ namespace elriLix
                         lblScreen.Visible = true;
                         lblScreen.Size = new Size(lblScreen.Width, getpointScaled(64));
                         pbMainImage.Image = GetIQBrainImageForState();
-                        cmdMainButton.Location = new Point(getpointScaled((pnMainPanel.Width / 2) - cmdMainButton.Width / 2), getpointScaled(229));
+                        cmdMainButton.Location = new Point((pnMainPanel.Width / 2) - cmdMainButton.Width / 2, getpointScaled(229));
                         // No action button is shown while the battery is too low; the text
                         // explains what to do.
                         cmdMainButton.Visible = false;
@@ -977,7 +977,7 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strBattTooLow1;
                         lblInfo2.Text = Properties.Resources.strBattTooLow2;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
 
@@ -1095,7 +1095,7 @@ namespace elriLix
                         lblInfo2.Text = Properties.Resources.strChoosInterface2a + "\n" + Properties.Resources.strChoosInterface2b;
                         lblInfo2.TextAlign = ContentAlignment.MiddleLeft;
                         // The label is centred as a block even though its text is left-aligned.
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         progBrainUpdate.Visible = false;
                         // The screenshots and buttons for the text and graphical interfaces are
@@ -1144,7 +1144,7 @@ namespace elriLix
                             llReleaseNotes.Visible = true;
                         }
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
 
                         progAdvBrainUpdate.Visible = false;
                         cmdAdvanced.Location = new Point(getpointScaled(9), getpointScaled(43));
@@ -1154,7 +1154,7 @@ namespace elriLix
 
                         progBar.Visible = false;
                         cmdProxy.Text = myCatalog != null && myCatalog.HaveConnection ? Properties.Resources.strOffline : Properties.Resources.strProxySettings;
-                        llReleaseNotes.Location = new Point(getpointScaled((pnInfo.Width / 2) - (llReleaseNotes.Width / 2)), getpointScaled(llReleaseNotes.Location.Y));
+                        llReleaseNotes.Location = new Point((pnInfo.Width / 2) - (llReleaseNotes.Width / 2), llReleaseNotes.Location.Y);
                         txtRobotname.Visible = lblRobotBrainName.Visible = pbBotName.Visible = devInfo.MajorVersion > 1;
                         lblAdvancedScreen.Visible = true;
                     }
@@ -1170,7 +1170,7 @@ namespace elriLix
                         lblInfo1.Text = Properties.Resources.strUpdatingDevices;
                         lblInfo2.Text = string.Empty;
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         // The advanced progress bar is used here instead of progBrainUpdate, and
                         // it is reset to 0 on each entry.
@@ -1199,7 +1199,7 @@ namespace elriLix
                         panel1.Visible = true;
                         pnMainPanel.Visible = false;
                         pnAdvancedInfo.Visible = false;
-                        pnAdvanced.Location = new Point(7, 54);
+                        pnAdvanced.Location = new Point(getpointScaled(7), getpointScaled(54));
                         pnAdvanced.Size = new Size(pnAdvanced.Size.Width, getpointScaled(340));
                         pnAdvanced.Visible = true;
                         progAdvBrainUpdate.Visible = false;
@@ -1209,7 +1209,7 @@ namespace elriLix
                         // The same literal \r\n replacement as in the connect state is applied.
                         lblInfo2.Text = Properties.Resources.strNoConnectLn2.Replace("\\r\\n", "\r\n");
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         cmdAdvanced.Location = new Point(getpointScaled(9), getpointScaled(43));
                         cmdProxy.Visible = true; cmdAdvMainButton.Visible = false;
                         progBar.Visible = false;
@@ -1233,7 +1233,7 @@ namespace elriLix
                         pnInfo.Location = new Point(getpointScaled(7), getpointScaled(401));
                         // The button is centred with 5 extra units to the left and placed 10 above
                         // the bottom of pnInfo.
-                        cmdInfoButton.Location = new Point(getpointScaled((pnInfo.Width / 2) - (cmdInfoButton.Width / 2)-5), getpointScaled(pnInfo.Size.Height - cmdInfoButton.Height - 10));
+                        cmdInfoButton.Location = new Point((pnInfo.Width / 2) - (cmdInfoButton.Width / 2)-5, pnInfo.Size.Height - cmdInfoButton.Height - getpointScaled(10));
                         cmdInfoButton.Text = Properties.Resources.strRefreshSensors;
                         cmdInfoButton.Visible = true;
                         cmdAdvanced.Location = new Point(getpointScaled(9), getpointScaled(43));
@@ -1262,7 +1262,7 @@ namespace elriLix
                             lblInfo2.Text = Properties.Resources.strUpToDate2;
                         }
                         lblInfo2.TextAlign = ContentAlignment.TopCenter;
-                        lblInfo2.Location = new Point(getpointScaled((pnInfo.Width / 2) - (lblInfo2.Width / 2)), getpointScaled(lblInfo2.Location.Y));
+                        lblInfo2.Location = new Point((pnInfo.Width / 2) - (lblInfo2.Width / 2), lblInfo2.Location.Y);
                         progBar.Visible = false;
                         cmdProxy.Text = myCatalog != null && myCatalog.HaveConnection ? Properties.Resources.strOffline : Properties.Resources.strProxySettings;
                         llReleaseNotes.Visible = false;

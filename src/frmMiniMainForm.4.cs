@@ -242,8 +242,9 @@ namespace elriLix
                 // robot.
                 e.SuppressKeyPress = true;
                 this.Focus();
-                VEXIQCDCLibWrapper.SetTheRobotname(txtRobotname.Text);
-                pbBotName.Image = new Bitmap(Properties.Resources.check);
+                bool stored = VEXIQCDCLibWrapper.SetTheRobotname(txtRobotname.Text);
+                pbBotName.Image.Dispose();
+                pbBotName.Image = new Bitmap(stored ? Properties.Resources.check : Properties.Resources.x);
             }
         }
 
@@ -267,12 +268,14 @@ namespace elriLix
                 frmOfflineDownload frmpxy = new frmOfflineDownload(vexDataRenteRoCatalogPublicFolder, vexDataRenteRoCatalogPublicBetaFolder, myCatalog);
                 frmpxy.StartPosition = FormStartPosition.CenterParent;
                 frmpxy.ShowDialog(this);
+                frmpxy.Dispose();
             }
             else
             {
                 frmProxySettings frmpxy = new frmProxySettings();
                 frmpxy.StartPosition = FormStartPosition.CenterParent;
                 frmpxy.ShowDialog(this);
+                frmpxy.Dispose();
             }
         }
 
@@ -461,8 +464,8 @@ namespace elriLix
                     llReleaseNotes.Text = Properties.Resources.strVEXEDRUpdateWebsite;
                     // The link is re-centred each time its text changes, because the label's width
                     // depends on that text.
-                    llReleaseNotes.Location = new Point(getpointScaled(pnInfo.Size.Width / 2 - (llReleaseNotes.Size.Width / 2)),
-                        getpointScaled(llReleaseNotes.Location.Y));
+                    llReleaseNotes.Location = new Point(pnInfo.Size.Width / 2 - (llReleaseNotes.Size.Width / 2),
+                        llReleaseNotes.Location.Y);
                     llReleaseNotes.Visible = true;
                 }
                 else
@@ -559,7 +562,7 @@ namespace elriLix
                             if(setLatestFWFile(VEXDirectorys.GetPublicFolderForProduct(vexDataRenteRoCatalogPublicBetaFolder,
                                 VEXProducts.GetProdCode(devInfo.ProductID, devInfo.HarwareVersion))))
                             {
-                                cmdAdvanced.Text = Properties.Resources.strBeta;
+                                cmdAdvanced.Text = Properties.Resources.strRelease;
                                 cmdAdvanced.Visible = true;
                             }
                             else if(!setLatestFWFile(VEXDirectorys.GetPrivateFolderForProduct(vexDataRenteRoCatalogPrivateFolder,

@@ -506,6 +506,7 @@ namespace elriLix
                     lblUnlock.Visible = true;
                 }
             }
+            f.Dispose();
         }
 
         private void cmdBrowse_Click(object sender, EventArgs e)
@@ -666,6 +667,7 @@ namespace elriLix
             frmInfo i = new frmInfo(s.ToString());
             i.StartPosition = FormStartPosition.CenterParent;
             i.ShowDialog(this);
+            i.Dispose();
 
         }
 

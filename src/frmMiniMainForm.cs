@@ -161,7 +161,7 @@ namespace elriLix
         }
         private string GetLogFilename()
         {
-            string logFileName = Path.Combine(vexDataRenteRoLogFolder, String.Format("{0}{1}{2}_Log.txt", DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Year));
+            string logFileName = Path.Combine(vexDataRenteRoLogFolder, String.Format("{0:00}{1:00}{2}_Log.txt", DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Year));
             var dir = Directory.GetFiles(vexDataRenteRoLogFolder);
             if(dir.Length >= 10)
             {
@@ -369,7 +369,7 @@ namespace elriLix
                 return (string.Empty);
             }
             var currEntry = localList.Where(x => x.ID == HelpFileIDs.RenteRoUtil_Help).FirstOrDefault();
-            return(Path.Combine(vexUtilHelpFolder, currEntry.FileName));
+            return(currEntry == null ? string.Empty : Path.Combine(vexUtilHelpFolder, currEntry.FileName));
         }
 
         private void MyCatalog_OnCatalogUpdate(object sender, bool hasConnection)
@@ -459,6 +459,8 @@ namespace elriLix
                 return;
             }
             lblPublicBetas.Text = Resources.strPublicBeta;
+            // Clear only removes the rows; each was made with its own font.
+            foreach (Control c in tblPublicBetas.Controls.Cast<Control>().ToArray()) { c.Font.Dispose(); c.Dispose(); }
             tblPublicBetas.Controls.Clear();
             tblPublicBetas.RowStyles.Clear();
             tblPublicBetas.ColumnStyles.Clear();
@@ -476,7 +478,7 @@ namespace elriLix
                     return;
                 }
             }
-            if (!myCatalog.PublicBetas.ContainsKey(prod))
+            if (myCatalog == null || myCatalog.PublicBetas == null || !myCatalog.PublicBetas.ContainsKey(prod))
             {
                 return;
             }
@@ -669,7 +671,7 @@ namespace elriLix
                     if (result == DeviceCheckReturn.DEV_CHECK_FOUND_DFU)
                     {
 
-                        if (startState != DownloadState.DLD_STATE_DLD_GUI_FW || startState != DownloadState.DLD_STATE_DLD_MENU_FW)
+                        if (startState != DownloadState.DLD_STATE_DLD_GUI_FW && startState != DownloadState.DLD_STATE_DLD_MENU_FW)
                         {
                             startState = (installGUI ? DownloadState.DLD_STATE_DLD_GUI_FW : DownloadState.DLD_STATE_DLD_MENU_FW);
                         }

@@ -84,9 +84,21 @@ namespace elriLix
                 lblStatus.Text = Resources.strDownloadingOfflineModeIQ;
                 Downloading = true;
                 cmdDownload.Enabled = false;
-                CheckForPublicUpdates(ProductCode.IQ, true);
-                Downloading = false;
-                cmdDownload.Enabled = true;
+                try
+                {
+                    CheckForPublicUpdates(ProductCode.IQ, true);
+                }
+                catch (Exception ex)
+                {
+                    VEXIQCDCLibWrapper.LogError(String.Format("Error downloading offline files. Error: {0}", ex));
+                    lblStatus.Text = Resources.strDownloadError;
+                    return;
+                }
+                finally
+                {
+                    Downloading = false;
+                    cmdDownload.Enabled = true;
+                }
             }
             progBar.Value = 100;
 

@@ -4,9 +4,9 @@ src/VEXHelpFiles.cs and src/WebCatalogManager.cs), which cannot be reached here.
 
 An HTTP proxy on 127.0.0.1:PORT. A CONNECT to host:443 gets TLS with a certificate for the
 hosts the program names, signed by a CA made with openssl on the first start (in --certs).
-Plain http requests are served too. A request's path is a file under --root (a doubled slash
-is collapsed); a folder named *.rentero is served as the zip of its contents. Paths under
-/rentero/private/ need Basic auth equal to --user and --password.
+Plain http requests are served too. A request's path is a file under --root; a folder named
+*.rentero is served as the zip of its contents. Paths under /rentero/private/ need Basic auth
+equal to --user and --password.
 """
 import argparse, base64, io, os, shutil, socketserver, ssl, subprocess, zipfile
 from http.server import BaseHTTPRequestHandler, ThreadingHTTPServer
@@ -54,8 +54,6 @@ class Handler(BaseHTTPRequestHandler):
 
     def do_GET(self):
         path = unquote(urlsplit(self.path).path)
-        while "//" in path:
-            path = path.replace("//", "/")
         if path.startswith("/rentero/private/") and self.headers.get("Authorization") != self.server.auth:
             return self.reply(401, b"Unauthorized", {"WWW-Authenticate": 'Basic realm="private"'})
         local = os.path.realpath(os.path.join(self.server.root, path.lstrip("/")))

@@ -24,6 +24,10 @@ namespace elriLix.Tests
             using (MainWindow w = Connected("check=0\n"))
             {
                 w.WaitFor(() => w.State == "ConnectDevice" && w.Text("lblInfo1") == R.strConnectViaUSB, "connect via USB");
+                // On a 144 dpi display the second line stays where it is and centred in its panel.
+                w.SetField("scaleFactor", 1.5f);
+                Label line2 = w.Control<Label>("lblInfo2");
+                int top = w.OnUI(() => line2.Top);
                 Harness.Brain("check=5\n");
                 w.WaitState("ConnectErrorMultDevs");
                 Assert.Equal(R.strErrMultConnect1, w.Text("lblInfo1"));
@@ -38,6 +42,8 @@ namespace elriLix.Tests
                 Assert.Equal(R.strBattTooLow1, w.Text("lblInfo1"));
                 Harness.Brain(Harness.V2Brain.Replace("check=2", "check=1"));
                 w.WaitState("V2NeedsUpdate");
+                Assert.Equal(top, w.OnUI(() => line2.Top));
+                Assert.Equal(w.OnUI(() => line2.Parent.Width / 2 - line2.Width / 2), w.OnUI(() => line2.Left));
             }
         }
 
@@ -124,6 +130,17 @@ namespace elriLix.Tests
                 w.WaitState("V1UpToDate");
                 Assert.Equal("2.1.3.0", Harness.BrainValue("version"));
                 Assert.Contains("start 80", w.Log());
+
+                // In advanced view on a 144 dpi display the screen keeps the scaled layout.
+                w.SetField("scaleFactor", 1.5f);
+                w.SwitchView();
+                Harness.Brain(Harness.V1Brain.Replace("version=2.1.3.0", "version=2.1.0.0"), "losepower=40\n");
+                w.WaitState("V1AdvNeedsUpdate");
+                System.Drawing.Point panel = w.OnUI(() => w.Control<Panel>("pnAdvanced").Location);
+                w.Click("cmdAdvMainButton_Click");
+                w.WaitState("V1AdvLostPower");
+                Assert.Equal(panel, w.OnUI(() => w.Control<Panel>("pnAdvanced").Location));
+                w.WaitState("V1AdvUpToDate");
             }
         }
 

@@ -40,6 +40,7 @@ namespace elriLix.Tests
             Assert.Equal("pässword", Encryption.Decrypt(stored, key));
             // The admin token is never the password key, and a start argument cannot know it.
             Assert.NotEqual(key, VEXIQCDCLibWrapper.GetToken(0));
+            Assert.Equal("pässword", Encryption.Decrypt(Encryption.Encrypt("pässword", Encryption.DefaultKey), Encryption.DefaultKey));
         }
 
         [Fact]
@@ -53,7 +54,7 @@ namespace elriLix.Tests
             HelpFileEntry entry = VEXHelpFiles.ParseFolder(dir).Single();
             Assert.Equal(HelpFileIDs.RenteRoUtil_Help, entry.ID);
             Assert.Equal(3, entry.Version);
-            Assert.EndsWith("/rentero/public//Help/0_3_Help.html", entry.FileURI.AbsoluteUri);
+            Assert.Equal(VEXDirectorys.PUBLIC_URI + "Help/0_3_Help.html", entry.FileURI.AbsoluteUri);
         }
 
         [Fact]

@@ -92,6 +92,8 @@ namespace elriLix.Tests
             using (MainWindow w = new MainWindow().Offline())
             {
                 w.WaitState("ConnectDevice");
+                // Another document in the help folder is not the utility's help.
+                File.WriteAllText(Path.Combine(Harness.DataFolder, "Help", "1_1_Other.html"), "other");
                 w.Call("llHelp_LinkClicked", w.Form, null);
                 Form box = w.Dialog("MessageBoxForm");
                 Assert.Equal(R.strHelpFileNotAvail, w.MessageText(box));
@@ -175,6 +177,14 @@ namespace elriLix.Tests
                 Assert.True(File.Exists(Path.Combine(Harness.BetaFolder, "IQ_2_1_4_1.rentero")));
                 w.Answer(dialog, R.strClose);
                 w.WaitFor(() => !w.OnUI(() => dialog.Visible), "dialog closed");
+
+                // A download that fails part way leaves a dialog that can still be closed.
+                Directory.Delete(Harness.PublicFolder, true);
+                w.Click("cmdProxy_Click");
+                dialog = w.Dialog("frmOfflineDownload");
+                w.WaitFor(() => w.OnUI(() => MainWindow.Controls(dialog).OfType<Label>().Any(l => l.Text == R.strDownloadError)), "download error");
+                w.OnUI(() => { dialog.Close(); return 0; });
+                w.WaitFor(() => !w.OnUI(() => dialog.Visible), "failed dialog closed");
             }
         }
 
