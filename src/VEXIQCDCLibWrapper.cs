@@ -57,7 +57,7 @@ namespace elriLix {
         };
 
         public enum DeviceCheckReturn {
-            DEV_CHECK_NO_DEV = (int)0,
+            DEV_CHECK_NO_DEV = 0,
             DEV_CHECK_FOUND_DFU,
             DEV_CHECK_FOUND_DEV,
             DEV_CHECK_TIMEOUT,
@@ -474,10 +474,10 @@ namespace elriLix {
             status = GetDevices(out devInfo.DeviceID, out devInfo.MajorVersion, out devInfo.MinorVersion, out devInfo.BuildVersion,
                                 out devInfo.BetaVersion, out devInfo.HarwareVersion, out prodID, out flags);
             devInfo.ProductID = (VEX_ProductIDs)prodID;
-            devInfo.IsGUI = ( flags & (byte)0x1)>0;
-            devInfo.BatteryFault = (flags & (byte)0x2)>0;
-            devInfo.RadioConnection = (flags & (byte)0x4)>0;
-            devInfo.ErrorFlag = (flags & (byte)0x8)>0;
+            devInfo.IsGUI = ( flags & 0x1)>0;
+            devInfo.BatteryFault = (flags & 0x2)>0;
+            devInfo.RadioConnection = (flags & 0x4)>0;
+            devInfo.ErrorFlag = (flags & 0x8)>0;
             devInfo.IsInDFUMode = (status == 1);
             // When the DoBattCheck setting is off, a reported battery fault is cleared so that
             // callers never see it.
@@ -540,7 +540,7 @@ namespace elriLix {
             int outLen = 0;
             int status = GetRobotName(p, 42, out outLen);
             string robotName = string.Empty;
-            if (status == 0) {
+            if (status == VEX_ALL_GOOD) {
                 robotName = StringFromNativeUtf8(p);
             }
             Marshal.FreeHGlobal(p);
@@ -596,7 +596,7 @@ namespace elriLix {
             // The native call receives the UTF-8 byte count, not the character count. For example,
             // "Bot€" has 4 characters but encodes to 6 bytes.
             int byteLen = Encoding.UTF8.GetByteCount(sb.ToString());
-            return SetRobotName(Encoding.UTF8.GetBytes(sb.ToString()), byteLen) == 0;
+            return SetRobotName(Encoding.UTF8.GetBytes(sb.ToString()), byteLen) == VEX_ALL_GOOD;
         }
 
         /// <summary>
@@ -605,7 +605,7 @@ namespace elriLix {
         /// </summary>
         public static bool GetSystemVersionFromFile(string sysFolderPath, out int major, out int minor, out int build, out int beta) {
             major = minor = build = beta = 0;
-            return GetSysFileVersion(sysFolderPath, out major, out minor, out build, out beta)==0;
+            return GetSysFileVersion(sysFolderPath, out major, out minor, out build, out beta) == VEX_ALL_GOOD;
         }
 
         /// <summary>
@@ -613,7 +613,7 @@ namespace elriLix {
         /// </summary>
         public static bool GetFirmwareFileVersion(string sysFolderPath,SystemFiles fileID, out int major, out int minor, out int beta) {
             major = minor = beta = 0;
-            return GetFirmwareInfo(sysFolderPath, (int)fileID, out major, out minor, out beta) == 0;
+            return GetFirmwareInfo(sysFolderPath, (int)fileID, out major, out minor, out beta) == VEX_ALL_GOOD;
 
         }
 
@@ -638,7 +638,7 @@ namespace elriLix {
             int outLen = 0;
             int status = GetBrainStatus(p, out outLen);
             BrainStatusInfo info = new BrainStatusInfo();
-            if (status == 0) {
+            if (status == VEX_ALL_GOOD) {
                 byte[] record = new byte[outLen];
                 Marshal.Copy(p, record, 0, outLen);
                 if (record.Length >= 13) {
@@ -679,7 +679,7 @@ namespace elriLix {
             int outLen = 0;
             int status = GetBrainInfo(p, out outLen);
             BrainQueryInfoData info = new BrainQueryInfoData();
-            if (status == 0) {
+            if (status == VEX_ALL_GOOD) {
                 byte[] record = new byte[outLen];
                 Marshal.Copy(p, record, 0, outLen);
                 if (record.Length >=9) {
@@ -711,7 +711,7 @@ namespace elriLix {
             int outLen = 0;
             int status = GetDeviceTable(p, out outLen);
             List<DeviceObject> sensorList = new List<DeviceObject>();
-            if (status==0){
+            if (status == VEX_ALL_GOOD){
                 byte[] record = new byte[outLen];
                 Marshal.Copy(p, record, 0, outLen);
                 sensorList = new List<DeviceObject>();
@@ -748,7 +748,7 @@ namespace elriLix {
             byte t = 0;
             int status = GetRadioVersion(out t, out minor, out beta, out needUpdate, remote);
             Console.WriteLine("c# beta: {0}", beta);
-            if (status == 0) {
+            if (status == VEX_ALL_GOOD) {
                 switch (t) {
                     case 8:
                         type = RadioType.Radio_Smart;
@@ -767,7 +767,7 @@ namespace elriLix {
                         break;
                 }
             }
-            return (status == 0);
+            return (status == VEX_ALL_GOOD);
         }
 
         public static bool GetControllerInfo( out int minor, out int beta, out bool needUpdate) {
@@ -775,34 +775,34 @@ namespace elriLix {
             beta = 0;
             needUpdate = false;
             int status = GetControllerVersion( out minor, out beta, out needUpdate);
-            return (status == 0);
+            return (status == VEX_ALL_GOOD);
         }
 
         public static bool SetDeviceDownloadMode(bool enable) {
-            return (SetDownloadMode(enable) == 0);
+            return (SetDownloadMode(enable) == VEX_ALL_GOOD);
         }
 
         public static bool ResetSensors() {
-            return (ResetDevices() == 0);
+            return (ResetDevices() == VEX_ALL_GOOD);
         }
 
         public static bool SetIdleShutdownTimeout(int minutes) {
-            return (SetShutdownTimeout(minutes) == 0);
+            return (SetShutdownTimeout(minutes) == VEX_ALL_GOOD);
         }
 
         public static bool PutDeviceInBootload(int port) {
             // Only smart ports 1 to 12 are accepted. The radio, controller and brain port values
             // are rejected before the native call is made.
             if (port <= 0 || port > (int)DevicePorts.DEV_PORT12) return false; 
-            return (ForcePortIntoBootload(port) == 0);
+            return (ForcePortIntoBootload(port) == VEX_ALL_GOOD);
         }
 
         public static bool ClearSystemError() {
-            return (ClearSysError() == 0);
+            return (ClearSysError() == VEX_ALL_GOOD);
         }
 
         public static bool SendButton(BrainButtons button) {
-            return (SendButtonPress((int) button) == 0);
+            return (SendButtonPress((int) button) == VEX_ALL_GOOD);
         }
 
 
@@ -819,11 +819,11 @@ namespace elriLix {
         }
 
         public static bool DownloadUserProg(string filePath) {
-            return (DownloadUserProgram(filePath) == 0);
+            return (DownloadUserProgram(filePath) == VEX_ALL_GOOD);
         }
 
         public static bool SetupLog(string logFolder, LogLevels level) {
-            return (SetLogFolder(logFolder, (int)level) == 0);
+            return (SetLogFolder(logFolder, (int)level) == VEX_ALL_GOOD);
         }
         /// <summary>
         /// Adds a marker prefix to the native log entry so that application lines can be told apart
