@@ -132,7 +132,7 @@ namespace elriLix
 				
 				// The stored password is encrypted and is decrypted here with token 1 just before
 				// the request.
-				newBetas = GetEntrys(VEXDirectorys.GetPrivateBetaURLForProduct(product), out loginFailure, username, Encryption.Decrypt(password, VEXIQCDCLibWrapper.GetToken(1)));
+				newBetas = GetEntrys(VEXDirectorys.GetPrivateBetaURLForProduct(product), out loginFailure, username, Encryption.Decrypt(password, VEXIQCDCLibWrapper.GetToken((int)WinVEXUtilityToken.UPGRADE_PASS)));
 				
 				PrivateBetas.Add(product, newBetas);
 			}

@@ -129,7 +129,7 @@ namespace elriLix
         private void PrivateInstallLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             GetInstallLinkClicked(sender, e, VEXDirectorys.GetPrivateFolderForProduct(vexDataRenteRoCatalogPrivateFolder,
-            VEXProducts.GetProdCode((int)devInfo.ProductID, devInfo.HarwareVersion)), elriLix.Properties.Settings.Default.webUserName, elriLix.Properties.Settings.Default.webPassword);
+            VEXProducts.GetProdCode(devInfo.ProductID, devInfo.HarwareVersion)), elriLix.Properties.Settings.Default.webUserName, elriLix.Properties.Settings.Default.webPassword);
 
         }
 
@@ -527,7 +527,7 @@ namespace elriLix
             }
             else//use our other credentials
             {
-                myClient.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.GetEncoding("ISO-8859-1").GetBytes(username + ":" + Encryption.Decrypt(password, VEXIQCDCLibWrapper.GetToken(1)))));
+                myClient.Headers.Add("Authorization", "Basic " + Convert.ToBase64String(Encoding.GetEncoding("ISO-8859-1").GetBytes(username + ":" + Encryption.Decrypt(password, VEXIQCDCLibWrapper.GetToken((int)WinVEXUtilityToken.UPGRADE_PASS)))));
             }
 
             if (elriLix.Properties.Settings.Default.AutoProxy == false)

@@ -1010,7 +1010,7 @@ namespace elriLix
                         pnInfo.Location = new Point(getpointScaled(7), getpointScaled(401));
                         // The public beta list is filled for the product code built from the
                         // device's product ID and hardware version.
-                        fillPublicBetaGrid(VEXProducts.GetProdCode((int)devInfo.ProductID, devInfo.HarwareVersion));
+                        fillPublicBetaGrid(VEXProducts.GetProdCode(devInfo.ProductID, devInfo.HarwareVersion));
                         pnPublicBetas.Visible = true;
                         pnPrivateBetas.Visible = true;
                         pnChooseOSFile.Visible = false;
@@ -1044,7 +1044,7 @@ namespace elriLix
 
                         pnInfo.Size = new Size(pnInfo.Size.Width, getpointScaled(127 + 25));
                         pnInfo.Location = new Point(getpointScaled(7), getpointScaled(401));
-                        fillPublicBetaGrid(VEXProducts.GetProdCode((int)devInfo.ProductID, devInfo.HarwareVersion));
+                        fillPublicBetaGrid(VEXProducts.GetProdCode(devInfo.ProductID, devInfo.HarwareVersion));
                         pnPublicBetas.Visible = true;
                         // The file chooser view keeps the public beta list but hides the private
                         // one and shows the file chooser instead.

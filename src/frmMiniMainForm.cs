@@ -51,7 +51,7 @@ namespace elriLix
             downloadTaskCancelToken = new CancellationTokenSource();
             Task tsk = Task.Run(delegate
             {
-                LogInfo((string)string.Format("Starting download of Device Type: {0} on port: {1}", devID, port));
+                LogInfo(string.Format("Starting download of Device Type: {0} on port: {1}", devID, port));
                 dldRetVal = VEXIQCDCLibWrapper.UpdateDevice(this.currentSysFolder, devID, port);
             }, downloadTaskCancelToken.Token);
 
@@ -85,9 +85,9 @@ namespace elriLix
             dlg.StartPosition = FormStartPosition.CenterParent;
             if (dlg.ShowDialog(this) != DialogResult.Cancel)
             {
-                if (syncPrivateBetaCatalogs(VEXProducts.GetProdCode((int)this.devInfo.ProductID, this.devInfo.HarwareVersion)))
+                if (syncPrivateBetaCatalogs(VEXProducts.GetProdCode(this.devInfo.ProductID, this.devInfo.HarwareVersion)))
                 {
-                    this.fillPrivateBetaGrid(VEXProducts.GetProdCode((int)this.devInfo.ProductID, this.devInfo.HarwareVersion));
+                    this.fillPrivateBetaGrid(VEXProducts.GetProdCode(this.devInfo.ProductID, this.devInfo.HarwareVersion));
                     if (this.advancedMode)
                     {
                         this.state = (this.devInfo.HarwareVersion == 2 ? UIState.V2AdvShowBetaReleases : UIState.V1AdvShowBetaReleases);
@@ -548,7 +548,7 @@ namespace elriLix
 
         private void PublicBetaInstallLink_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            GetInstallLinkClicked(sender, e, VEXDirectorys.GetPublicFolderForProduct(vexDataRenteRoCatalogPublicBetaFolder,VEXProducts.GetProdCode((int)this.devInfo.ProductID, this.devInfo.HarwareVersion)),"", "");
+            GetInstallLinkClicked(sender, e, VEXDirectorys.GetPublicFolderForProduct(vexDataRenteRoCatalogPublicBetaFolder,VEXProducts.GetProdCode(this.devInfo.ProductID, this.devInfo.HarwareVersion)),"", "");
         }
 
         private void StartUpdate(bool installGUI)
@@ -678,7 +678,7 @@ namespace elriLix
                     }
                     else
                     {
-                        startState = hwVersion == 2 ? DownloadState.DLD_STATE_CONNECTING : DownloadState.DLD_STATE_CONNECTING;
+                        startState = DownloadState.DLD_STATE_CONNECTING;
                     }
                     if (this.advancedMode)
                     {
