@@ -404,51 +404,51 @@ namespace elriLix
                             case "GYRO":
                                 if (parsedFile[2].ToUpper() == "ROM")
                                 {
-                                    info.PartNumber = 165;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_GYRO_ROM;
                                 }
                                 else
                                 {
-                                    info.PartNumber = 166;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_GYRO_RAM;
                                 }
                                 break;
                             case "MOTOR":
                                 if (parsedFile[2].ToUpper() == "ROM")
                                 {
-                                    info.PartNumber = 161;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_MOTOR_ROM;
                                 }
                                 else
                                 {
-                                    info.PartNumber = 162;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_MOTOR_RAM;
                                 }
                                 break;
                             case "SONAR":
                                 if (parsedFile[2].ToUpper() == "ROM")
                                 {
-                                    info.PartNumber = 163;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_SONAR_ROM;
                                 }
                                 else
                                 {
-                                    info.PartNumber = 164;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_SONAR_RAM;
                                 }
                                 break;
                             case "LED":
                                 if (parsedFile[2].ToUpper() == "ROM")
                                 {
-                                    info.PartNumber = 167;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_LED_ROM;
                                 }
                                 else
                                 {
-                                    info.PartNumber = 168;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_LED_RAM;
                                 }
                                 break;
                             case "RGB":
                                 if (parsedFile[2].ToUpper() == "ROM")
                                 {
-                                    info.PartNumber = 169;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_RGB_ROM;
                                 }
                                 else
                                 {
-                                    info.PartNumber = 170;
+                                    info.PartNumber = (int)VEXIQCDCLibWrapper.DeviceID.BL_RGB_RAM;
                                 }
                                 break;
                             default:
@@ -582,25 +582,25 @@ namespace elriLix
                     retVal = ICON_TABLE_ID;
                     break;
                 case JOYSTICK_PART_NUMBER:
-                    retVal = 9;             //Joystick
+                    retVal = (int)VEXIQCDCLibWrapper.DeviceID.IQ_CONTROLLER;
                     break;
                 case MOTOR_PART_NUMBER:
-                    retVal = 2;             //Motor
+                    retVal = (int)VEXIQCDCLibWrapper.DeviceID.IQ_MOTOR;
                     break;
                 case GYRO_PART_NUMBER:
-                    retVal = 6;             //Gyro
+                    retVal = (int)VEXIQCDCLibWrapper.DeviceID.IQ_GYRO;
                     break;
                 case RGB_PART_NUMBER:
-                    retVal = 4;             //RGB
+                    retVal = (int)VEXIQCDCLibWrapper.DeviceID.IQ_RGB;
                     break;
                 case LED_PART_NUMBER:
-                    retVal = 3;             //LED
+                    retVal = (int)VEXIQCDCLibWrapper.DeviceID.IQ_LED;
                     break;
                 case SONAR_PART_NUMBER:
-                    retVal = 7;             //Sonar
+                    retVal = (int)VEXIQCDCLibWrapper.DeviceID.IQ_SONAR;
                     break;
                 case SMART_RADIO_PART_NUMBER:
-                    retVal = 8;             //Smart Radio
+                    retVal = (int)VEXIQCDCLibWrapper.DeviceID.IQ_SMARTRADIO;
                     break;
                 default:
                     retVal = partNum;
