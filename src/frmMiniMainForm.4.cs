@@ -19,11 +19,11 @@ namespace elriLix
         private Image GetIQBrainImageForState()
         {
             VEXIQCDCLibWrapper.RadioType type;
-            int channel;
-            int signalStrength;
-            bool pitEnabled;
+            int minor;
+            int beta;
+            bool needUpdate;
 
-            if(!VEXIQCDCLibWrapper.GetRadioInfo(out type, out channel, out signalStrength, out pitEnabled, false))
+            if(!VEXIQCDCLibWrapper.GetRadioInfo(out type, out minor, out beta, out needUpdate, false))
             {
                 switch(state)
                 {
@@ -265,10 +265,10 @@ namespace elriLix
             // must stay in sync.
             if(cmdProxy.Text == Properties.Resources.strOffline)
             {
-                frmOfflineDownload frmpxy = new frmOfflineDownload(vexDataRenteRoCatalogPublicFolder, vexDataRenteRoCatalogPublicBetaFolder, myCatalog);
-                frmpxy.StartPosition = FormStartPosition.CenterParent;
-                frmpxy.ShowDialog(this);
-                frmpxy.Dispose();
+                frmOfflineDownload frmOffline = new frmOfflineDownload(vexDataRenteRoCatalogPublicFolder, vexDataRenteRoCatalogPublicBetaFolder, myCatalog);
+                frmOffline.StartPosition = FormStartPosition.CenterParent;
+                frmOffline.ShowDialog(this);
+                frmOffline.Dispose();
             }
             else
             {
@@ -632,10 +632,10 @@ namespace elriLix
                         }
 
                         // Moves to the new state only from screens that are not in the middle of a
-                        // user choice, a download or a battery warning. The check (int)state > 9
-                        // also keeps states with lower enum values out, so this ordering depends
-                        // on how UIState is declared.
-                        if((state != newState) && (state != UIState.V2AdvShowBetaReleases) && (state != UIState.V1AdvShowBetaReleases) && (state != UIState.RenteRoDownloading) && (state != UIState.V1AdvShowFileChose) && (state != UIState.V2AdvShowFileChose) && (state != UIState.V1BattTooLow) && (state != UIState.V2BattTooLow) && (state != UIState.V2SelectUI) && ((int)state > 9))
+                        // user choice, a download or a battery warning. The check state >
+                        // ConnectDevice also keeps states declared before it out, so this ordering
+                        // depends on how UIState is declared.
+                        if((state != newState) && (state != UIState.V2AdvShowBetaReleases) && (state != UIState.V1AdvShowBetaReleases) && (state != UIState.RenteRoDownloading) && (state != UIState.V1AdvShowFileChose) && (state != UIState.V2AdvShowFileChose) && (state != UIState.V1BattTooLow) && (state != UIState.V2BattTooLow) && (state != UIState.V2SelectUI) && (state > UIState.ConnectDevice))
                         {
                             state = newState;
                             UpdateUI();
@@ -678,7 +678,7 @@ namespace elriLix
                         UpdateUI();
                     }
                 }
-                else if(((int)state > 9) || (state == UIState.ConnectErrorMultDevs) || (state == UIState.ConnectErrorReplug))
+                else if((state > UIState.ConnectDevice) || (state == UIState.ConnectErrorMultDevs) || (state == UIState.ConnectErrorReplug))
                 {
                     state = UIState.ConnectDevice;
                     UpdateUI();

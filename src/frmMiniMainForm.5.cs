@@ -20,7 +20,7 @@ namespace elriLix
             VEXIQCDCLibWrapper.RadioType curRadioType = VEXIQCDCLibWrapper.RadioType.RadioUnknown;
             string dummy;
             int vMaj = 0, vMin = 0, vBet = 0;
-            bool votDateError = false;
+            bool packageError = false;
 
             // While the brain has lost power in advanced mode, no devices are queried and the
             // check reports up to date, so callers take no update action.
@@ -31,12 +31,12 @@ namespace elriLix
             RENTEROFileManager vFileParse = new RENTEROFileManager();
             try
             {
-                // A failed parse sets votDateError. Sensors, radios and the controller are then
+                // A failed parse sets packageError. Sensors, radios and the controller are then
                 // not compared against the package and keep their up-to-date defaults.
                 if (vFileParse.ParseZip(currentFWFile) == false)
                 {
                     //error parsing the file
-                    votDateError = true;
+                    packageError = true;
                 }
             }
             catch (Exception ex)
@@ -52,11 +52,11 @@ namespace elriLix
                         System.IO.File.Delete(currentFWFile);
                     }
                 }
-                catch (Exception exxx)
+                catch (Exception deleteEx)
                 {
-                    VEXIQCDCLibWrapper.LogError(string.Format("Error Deleting RenteRo file: {0} Error: {1}", currentFWFile, exxx));
+                    VEXIQCDCLibWrapper.LogError(string.Format("Error Deleting RenteRo file: {0} Error: {1}", currentFWFile, deleteEx));
                 }
-                votDateError = true;
+                packageError = true;
             }
 
             List<VEXIQCDCLibWrapper.DeviceObject> sens = VEXIQCDCLibWrapper.GetSensorList();
@@ -79,7 +79,7 @@ namespace elriLix
                 }
 
                 // A device type missing from the package stays up to date and is not logged.
-                if (!votDateError && vFileParse.GetDeviceInfo(s.Type, out dummy, out vMaj, out vMin, out vBet))
+                if (!packageError && vFileParse.GetDeviceInfo(s.Type, out dummy, out vMaj, out vMin, out vBet))
                 {
                     // Only minor and beta versions are compared; the package's major version is
                     // not used.
@@ -138,7 +138,7 @@ namespace elriLix
 
             // Only a Smart radio is compared against the package. Other radio types never mark the
             // result out of date. curRadioType is still filled for the brain image below.
-            if (VEXIQCDCLibWrapper.GetRadioInfo(out curRadioType, out mv, out mb, out needUpdate, false) && !votDateError && (curRadioType == VEXIQCDCLibWrapper.RadioType.Radio_Smart))
+            if (VEXIQCDCLibWrapper.GetRadioInfo(out curRadioType, out mv, out mb, out needUpdate, false) && !packageError && (curRadioType == VEXIQCDCLibWrapper.RadioType.Radio_Smart))
             {
                 vFileParse.GetDeviceInfo(VEXIQCDCLibWrapper.DeviceID.IQ_SMARTRADIO, out dummy, out vMaj, out vMin, out vBet);
                 upToDate = vMin == mv && vBet == mb;
@@ -151,18 +151,18 @@ namespace elriLix
 
             if (advancedMode)
             {
-                // dldPort 13 flashes the brain radio part and 99 the brain itself. During a V1
-                // device download, updateOverride keeps the brain shown as current.
-                pbAdvBrain.Image = GetImageFromBrainRadioIQ(curRadioType, (13 == dldPort) ? statusFlashToggle : upToDate, (99 == dldPort) ? statusFlashToggle : (isCurrentSysVersionGood(devInfo) || updateOverride), devInfo.HarwareVersion == 2);
+                // The radio port flashes the brain radio part and the brain port the brain itself.
+                // During a V1 device download, updateOverride keeps the brain shown as current.
+                pbAdvBrain.Image = GetImageFromBrainRadioIQ(curRadioType, ((int)VEXIQCDCLibWrapper.DevicePorts.DEV_PORT_RADIO == dldPort) ? statusFlashToggle : upToDate, ((int)VEXIQCDCLibWrapper.DevicePorts.DEV_PORT_BRAIN == dldPort) ? statusFlashToggle : (isCurrentSysVersionGood(devInfo) || updateOverride), devInfo.HarwareVersion == 2);
             }
 
             if (VEXIQCDCLibWrapper.GetControllerInfo(out mv, out mb, out needUpdate))
             {
                 // After a package error, vMin and vBet keep whatever values they last held, but
-                // the OR with votDateError forces the controller to count as up to date.
-                if (!votDateError)
+                // the OR with packageError forces the controller to count as up to date.
+                if (!packageError)
                     vFileParse.GetDeviceInfo(VEXIQCDCLibWrapper.DeviceID.IQ_CONTROLLER, out dummy, out vMaj, out vMin, out vBet);
-                bool ctrlUpToDate = ((vMin == mv && vBet == mb) | votDateError);
+                bool ctrlUpToDate = ((vMin == mv && vBet == mb) | packageError);
                 if (!ctrlUpToDate)
                 {
                     VEXIQCDCLibWrapper.LogInfo(string.Format("Controller out of date. Current Version: {0}.{1} New Version: {2}.{3}", mv, mb, vMin, vBet));
@@ -173,7 +173,7 @@ namespace elriLix
                 // This reuses curRadioType and now describes the controller's radio, not the
                 // brain's.
                 if (VEXIQCDCLibWrapper.GetRadioInfo(out curRadioType, out mv, out mb, out needUpdate, true)
-                    && !votDateError && (curRadioType == VEXIQCDCLibWrapper.RadioType.Radio_Smart))
+                    && !packageError && (curRadioType == VEXIQCDCLibWrapper.RadioType.Radio_Smart))
                 {
                     vFileParse.GetDeviceInfo(VEXIQCDCLibWrapper.DeviceID.IQ_SMARTRADIO, out dummy, out vMaj, out vMin, out vBet);
                     cntrRadUpToDate = vMin == mv && vBet == mb;
@@ -185,8 +185,9 @@ namespace elriLix
                 }
                 if (advancedMode)
                 {
-                    // dldPort 15 flashes the controller radio part and 14 the controller.
-                    pbController.Image = GetImageFromCntrRadioIQ(curRadioType, (15 == dldPort) ? statusFlashToggle : cntrRadUpToDate, (14 == dldPort) ? statusFlashToggle : ctrlUpToDate);
+                    // The controller radio port flashes the controller radio part and the
+                    // controller port the controller.
+                    pbController.Image = GetImageFromCntrRadioIQ(curRadioType, ((int)VEXIQCDCLibWrapper.DevicePorts.DEV_PORT_CONT_RADIO == dldPort) ? statusFlashToggle : cntrRadUpToDate, ((int)VEXIQCDCLibWrapper.DevicePorts.DEV_PORT_CONT == dldPort) ? statusFlashToggle : ctrlUpToDate);
                 }
 
             }
@@ -304,9 +305,9 @@ namespace elriLix
             {
                 return Properties.Resources.unknown_device;
             }
-            // 99 is the dldPort value that marks the brain itself, so these devices show blue only
-            // while the brain downloads.
-            int activePort = 99;
+            // DEV_PORT_BRAIN is the dldPort value that marks the brain itself, so these devices
+            // show blue only while the brain downloads.
+            int activePort = (int)VEXIQCDCLibWrapper.DevicePorts.DEV_PORT_BRAIN;
             switch (devID)
             {
                 case VEXIQCDCLibWrapper.DeviceID.IQ_BUMPER:
@@ -495,9 +496,9 @@ namespace elriLix
             // Any result but Cancel goes on to sync the private beta catalogs.
             if (f.ShowDialog(this) != DialogResult.Cancel)
             {
-                if (syncPrivateBetaCatalogs(VEXProducts.GetProdCode((int)this.devInfo.ProductID, devInfo.HarwareVersion)))
+                if (syncPrivateBetaCatalogs(VEXProducts.GetProdCode(this.devInfo.ProductID, devInfo.HarwareVersion)))
                 {
-                    fillPrivateBetaGrid(VEXProducts.GetProdCode((int)this.devInfo.ProductID, devInfo.HarwareVersion));
+                    fillPrivateBetaGrid(VEXProducts.GetProdCode(this.devInfo.ProductID, devInfo.HarwareVersion));
                 }
                 else
                 {

@@ -31,11 +31,11 @@ namespace elriLix
 			}
 			else if (state == UIState.V2AdvNeedsUpdate || state == UIState.V2AdvUpToDate)
 			{
-				// Hardware version 2 counts as a robot. The firmware file is checked against that
-				// device type before the selection screen opens.
-				bool bIsRobot = devInfo.HarwareVersion == 2;
+				// The firmware file is checked against the hardware version before the selection
+				// screen opens.
+				bool isV2 = devInfo.HarwareVersion == 2;
 
-				if (!ValidateFWFile(bIsRobot, currentFWFile))
+				if (!ValidateFWFile(isV2, currentFWFile))
 				{
 					MessageBox.Show("RenteRo file does not contain firmware for this device. Please contact support.");
 					VEXIQCDCLibWrapper.LogError(string.Format("Could not install file: {0} Error: {1}", currentFWFile, "File does not exist."));
