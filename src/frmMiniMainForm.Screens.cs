@@ -420,8 +420,8 @@ namespace elriLix
 
                         pnInfo.Size = new Size(pnInfo.Size.Width, getpointScaled(225 - 22));
                         pnInfo.Location = new Point(getpointScaled(7), getpointScaled(350));
-                        // DEV_NOT_FOUND means no other kind of device was detected, so the normal
-                        // plug-in instructions are shown. Any other value means a different
+                        // DEV_CHECK_NO_DEV means no other kind of device was detected, so the
+                        // normal plug-in instructions are shown. Any other value means a different
                         // product was found on USB. In that case lblInfo1 names the product and
                         // the link points to its update website.
                         if (foundOtherDevice == VEXIQCDCLibWrapper.DeviceCheckReturn.DEV_CHECK_NO_DEV)
