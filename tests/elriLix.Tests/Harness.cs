@@ -317,13 +317,18 @@ namespace elriLix.Tests
             return OnUI(() => (T)Form.Controls.Find(name, true)[0]);
         }
 
-        /// <summary>Clicks the item with that text in a context menu of the window.</summary>
+        /// <summary>
+        /// Clicks the item with that text in the open context menu of the window as its tracker does
+        /// on a click: the menu closes, so that its Show returns and the window's thread can end.
+        /// </summary>
         public void MenuClick(Func<Menu> menu, string item)
         {
             OnUI<object>(() =>
             {
-                MenuItem m = menu().MenuItems.Cast<MenuItem>().First(i => i.Text == item);
-                Form.BeginInvoke(new MethodInvoker(m.PerformClick));
+                Menu open = menu();
+                MenuItem m = open.MenuItems.Cast<MenuItem>().First(i => i.Text == item);
+                object tracker = typeof(Menu).GetField("tracker", All).GetValue(open);
+                Form.BeginInvoke(new MethodInvoker(() => tracker.GetType().GetMethod("ExecFocusedItem", All).Invoke(tracker, new object[] { open, m })));
                 return null;
             });
         }
