@@ -126,7 +126,7 @@ namespace elriLix.Tests
                 w.WaitState("V1NeedsUpdate");
                 w.Click("cmdMainButton_Click");
                 w.WaitState("V1LostPower");
-                Assert.Equal(string.Format(R.strPressCheck, "✔"), w.Text("lblInfo1"));
+                w.WaitFor(() => w.Text("lblInfo1") == string.Format(R.strPressCheck, "✔"), "press-check text");
                 w.WaitState("V1UpToDate");
                 Assert.Equal("2.1.3.0", Harness.BrainValue("version"));
                 Assert.Contains("start 80", w.Log());
